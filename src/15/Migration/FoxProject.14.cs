@@ -1,0 +1,2564 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Odbc;
+using System.Data.SqlClient;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using Kofax.ConfigSetManager;
+using Oracle.ManagedDataAccess.Client;
+
+internal unsafe partial class Module1
+{
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static a.ba nativeData1;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static a.ba nativeData2;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static a.ba nativeData3;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static a.ba nativeData4;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static b.Progress vtableProgress;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static int uninitializedFlag;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static b.Progress nativeProgress;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static int initializedFlag;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static b.Progress processProgress;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static bool defaultDomainFlag;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static b.Progress appDomainProgress;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static delegate*<void>* __onexitend_app_domain;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static void* lockHandle;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static int lockRefCount;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static uint __exit_list_size_app_domain;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static delegate*<void>* __onexitbegin_app_domain;
+
+    [System.Runtime.InteropServices.DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
+    [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
+    [System.Security.SecurityCritical]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    public static extern void* DecodePointer(void* _Ptr);
+
+    [System.Runtime.InteropServices.DllImport("KERNEL32.dll", EntryPoint = "EncodePointer")]
+    [System.Security.SecurityCritical]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
+    public static extern void* EncodePointer(void* _Ptr);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void _invalid_parameter_noinfo_noreturn();
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int WideCharToMultiByte(uint codePage, uint flags, char* wideText, int wideLength, sbyte* buffer, int bufferLength, sbyte* defaultChar, int* usedDefaultChar);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int __CxxQueryExceptionSize();
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void _CxxThrowException(void* exceptionObject, _s__ThrowInfo* throwInfo);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void* newArray(uint size);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int __CxxDetectRethrow(void* exception);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void __CxxUnregisterExceptionObject(void* exceptionObject, int rethrow);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int __CxxExceptionFilter(void* exception, void* type, int adjustments, void* buffer);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void delete(void* block, uint size);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void __std_exception_copy(__std_exception_data* source, __std_exception_data* destination);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void raiseError(sbyte* message);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void* @new(uint size);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int __CxxRegisterExceptionObject(void* exception, void* storage);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void* memmove(void* destination, void* source, uint count);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void deallocate(void* block, uint size);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void deallocate(void* block);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void __std_exception_destroy(__std_exception_data* data);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* copyString(std.s* target, std.s* source);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* moveString(std.s* target, std.s* source);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyRefCounter(FoX.RefCounter* counter);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyAtlComModule(ATL.CAtlComModule* module);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void free(void* block);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void* LocalFree(void* memory);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void delete(void* block);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void nativeShutdown();
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyProject(FoX.Project* project);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyWinOperationException(FoX.WinOperationException* exception);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyProjectLocalizations(FoX.ProjectLocalizations* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyScriptVariables(FoX.ScriptVariables* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyValidationMethods(FoX.ValidationMethods* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyProjectStorage(FoX.ProjectStorage* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyExtractionOnlineLearningSettings(FoX.ExtractionOnlineLearningSettings* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyDictionaries(FoX.Dictionaries* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyStandardDocumentSeparation(FoX.StandardDocumentSeparation* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyMatrixExceptions(FoX.MatrixExceptions* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyClassificationOnlineLearningSettings(FoX.ClassificationOnlineLearningSettings* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyCache(FoX.Cache* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyTableModels(FoX.TableModels* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyStructureMethods(FoX.StructureMethods* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyTrainableDocumentSeparation(FoX.TrainableDocumentSeparation* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyProjectScripting(FoX.ProjectScripting* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyXmlNode(FoX.XmlNode* node);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern FoX.XmlProperty* getXmlProperty(FoX.XmlNode* node, std.s* name);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern FoX.XmlProperty* setXmlProperty(FoX.XmlNode* node, std.s* name, std.s* value);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* getXmlPropertyValue(FoX.XmlNode* node, std.s* name);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyEncryptedProject(FoX.EncryptedProject* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyProjectConsistencyChecker(FoX.ProjectConsistenyChecker* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyFolderDefs(FoX.FolderDefs* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyStructuredException(FoX.StructuredException* exception);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroySeparationSettings(FoX.SeparationSettings* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyNode(FoX.Node* node);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyDatabases(FoX.Databases* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyLocalizationSettings(FoX.LocalizationSettings* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyComposite(FoX.Composite* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyConnections(FoX.Connections* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyProjectUpgrade(FoX.ProjectUpgrade* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyOcrErrors(FoX.OcrErrors* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern FoX.Representation.RepTag* getRepTag();
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyDocSets(FoX.DocSets* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static extern bool convertProject(std.s* path, std.s* target, std.s* settings, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool firstOption, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool secondOption);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyProjectNotifications(FoX.ProjectNotifications* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyValidationSettings(FoX.ValidationSettings* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static extern bool isXmlTreeLoaded(FoX.XmlTree* tree);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static extern bool isXmlTreeModified(FoX.XmlTree* tree);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyDocReviewSettings(FoX.DocReviewSettings* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyTableHeaderPacks(FoX.TableHeaderPacks* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyWebSettings(FoX.WebSettings* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyCountrySettings(FoX.CountrySettings* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyClassifiers(FoX.Classifiers* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyClassificationSettings(FoX.ClassificationSettings* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyClassNodes(FoX.ClassNodes* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int compareWideStrings(char* first, char* second);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyProjectProtection(FoX.ProjectProtection* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static extern bool checkPath(std.s* path);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyGlobalColumns(FoX.GlobalColumns* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyProjectWarnings(FoX.ProjectWarnings* target);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyFieldFormatters(FoX.FieldFormatters* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static extern bool iosIsGood(std.ios_base* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int iosGetFlags(std.ios_base* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern long iosWidth(std.ios_base* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern long iosWidth(std.ios_base* stream, long width);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyStream(std.w* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.x* constructOutputStream(std.x* stream, int state);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyStreamBuffer(std.y* buffer);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void destroyStreamBase(std.z* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.w* constructStream(std.w* stream, std.y* buffer, int state);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void setPutArea(std.y* buffer, sbyte* first, sbyte* next, sbyte* last);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern sbyte* getBufferBase(std.y* buffer);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void setGetArea(std.y* buffer, sbyte* first, sbyte* next, sbyte* last);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern sbyte* getBufferNext(std.y* buffer);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern sbyte* getBufferEnd(std.y* buffer);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern sbyte* getPutPointer(std.y* buffer);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.z* constructStreamBase(std.z* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern sbyte getFillChar(std.z* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.y* getStreamBuffer(std.z* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void setStreamState(std.z* stream, int state, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool reraise);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.x* flushOutputStream(std.x* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void finishOutput(std.x* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void setPutArea(std.y* buffer, sbyte* first, sbyte* last);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.y* constructStreamBuffer(std.y* buffer);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.x* getTiedStream(std.z* stream);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void swapStreams(std.w* stream, std.w* other);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int putCharacter(std.y* buffer, sbyte character);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void swapStreamBuffers(std.y* buffer, std.y* other);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern long writeCharacters(std.y* buffer, sbyte* text, long count);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int wcsncpy_s(char* destination, uint destinationSize, char* source, uint count);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static extern bool checkEnvironment();
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern FoX.XmlNode* loadXmlNode(std.s* path);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void setXmlIntValue(FoX.XmlNode* node, std.s* name, int value);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int getXmlIntValue(FoX.XmlNode* node, std.s* name, int defaultValue);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* convertString(std.s* text);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern FoX.RefCounter* constructRefCounter(FoX.RefCounter* counter);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int addReference(FoX.RefCounter* counter);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int releaseReference(FoX.RefCounter* counter);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static extern bool convertToNarrowString(std.s* source, std.p* target);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int _purecall();
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern char* wcsstr(char* text, char* search);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void setQueryText(FoX.SQLQuery* query, std.s* text);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* getQueryText(FoX.SQLQuery* query, std.s* result);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* getQueryTableName(FoX.SQLQuery* query, std.s* result);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int getParameterCount(FoX.SQLQuery* query);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int getColumnCount(FoX.SQLQuery* query);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* getParameterName(FoX.SQLQuery* query, std.s* result, uint index);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int getConditionCount(FoX.SQLQuery* query);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* getConditionName(FoX.SQLQuery* query, std.s* result, uint index);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int getValueCount(FoX.SQLQuery* query);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* getValueName(FoX.SQLQuery* query, std.s* result, uint index);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* getValueText(FoX.SQLQuery* query, std.s* result, uint index);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* getConditionValue(FoX.SQLQuery* query, std.s* result, uint index);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern std.s* getParameterValue(FoX.SQLQuery* query, std.s* result, uint index);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static extern bool isSelectQuery(FoX.SQLQuery* query);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void addRow(FoX.SQLRecordSet* recordSet, FoX.SQLRow* row);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern FoX.SQLRow* createRow();
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void addColumn(FoX.SQLRow* row, FoX.SQLColumn* column);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern FoX.SQLColumn* createColumn();
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void setColumnData(FoX.SQLColumn* column, std.s* name, std.s* value);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern FoX.SQLTableField.eSQLFieldType getParameterType(FoX.SQLQuery* query, uint index);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static extern bool isUpdateQuery(FoX.SQLQuery* query);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* exceptionPointers);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void terminate();
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void* _getFiberPtrId();
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void _cexit();
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void Sleep(uint milliseconds);
+
+    [System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void abort();
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void __security_init_cookie();
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void _Init_thread_wait(uint timeout);
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    internal static extern void _Init_thread_notify();
+
+    internal static unsafe string toManagedString(std.s* _from_obj)
+    {
+        char* data = (char*)_from_obj;
+        uint size = *((uint*)_from_obj + 4);
+        if (8U <= *((uint*)_from_obj + 5))
+        {
+            data = *(char**)_from_obj;
+        }
+        if ((uint)int.MaxValue < size)
+        {
+            throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
+        }
+        return new string(data, 0, (int)size);
+    }
+
+    internal static Assembly currentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
+    {
+        if (args.Name.StartsWith("Kofax."))
+        {
+            string text = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "..");
+            foreach (string item in new List<string> { "Configuration\\Kofax.ConfigSetManager\\bin", "ExtLibs\\Kofax\\KSMS_Interfaces" })
+            {
+                string text2 = Path.Combine(Path.Combine(text, item), args.Name.Substring(0, args.Name.IndexOf(",")) + ".dll");
+                if (File.Exists(text2))
+                {
+                    try
+                    {
+                        return Assembly.LoadFrom(text2);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+        }
+        return null;
+    }
+
+    internal static void registerAssemblyResolver()
+    {
+        if (!ft)
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += currentDomain_AssemblyResolve;
+        }
+    }
+
+    internal static void releaseContext(msclr.interop.details.v* context)
+    {
+        deallocate(*(void**)context);
+    }
+
+    internal static void vectorPushBackCopy(std.u* vector, std.s* value)
+    {
+        uint num = *((uint*)vector + 1);
+        if (*((uint*)vector + 2) != num)
+        {
+            azf(num, value);
+            *((uint*)vector + 1) += 24;
+        }
+        else
+        {
+            aer(vector, num, value);
+        }
+    }
+
+    internal static void vectorPushBackMove(std.u* vector, std.s* value)
+    {
+        uint num = *((uint*)vector + 1);
+        if (*((uint*)vector + 2) != num)
+        {
+            aec(num, value);
+            *((uint*)vector + 1) += 24;
+        }
+        else
+        {
+            aes(vector, num, value);
+        }
+    }
+
+    internal static void destroyVector(std.u* vector)
+    {
+        aeg(vector);
+    }
+
+    internal static char* stringData(std.s* text)
+    {
+        char* result = (char*)text;
+        if (8L <= *((uint*)text + 5))
+        {
+            result = *(char**)text;
+        }
+        return result;
+    }
+
+    internal static void destroyStringAllocator(std.aa* allocator)
+    {
+    }
+
+    internal static void destroyVectorAllocator(std.ab* allocator)
+    {
+    }
+
+    internal static void destroyStringBuffer(std.ad._Bxty* buffer)
+    {
+    }
+
+    internal static void destroyWideStringBuffer(std.ae._Bxty* buffer)
+    {
+    }
+
+    internal static void initializeEmptyString(std.s* text)
+    {
+        *((uint*)text + 4) = 0u;
+        *((uint*)text + 5) = 7u;
+        *(short*)text = 0;
+    }
+
+    internal static uint maxNarrowStringSize(std.p* text)
+    {
+        return 2147483647u;
+    }
+
+    internal static uint calculateVectorGrowth(std.u* vector, uint newSize)
+    {
+        uint num = (uint)((int)(*((uint*)vector + 2) - *(uint*)vector) / 24);
+        uint num2 = num >> 1;
+        if (num > 178956970 - num2)
+        {
+            return newSize;
+        }
+        uint num3 = num2 + num;
+        return Math.Max(num3, newSize);
+    }
+
+    internal static std.s* allocateStringArray(std.af* allocator, uint count)
+    {
+        uint num = count * 24u;
+        void* result;
+        if (count > 178956970)
+        {
+            num = uint.MaxValue;
+            result = allocateAligned(num);
+        }
+        else if (num >= 4096)
+        {
+            result = allocateAligned(num);
+        }
+        else if (num != 0)
+        {
+            result = @new(num);
+        }
+        else
+        {
+            result = null;
+        }
+        return (std.s*)result;
+    }
+
+    internal static uint maxWideStringSize(std.s* text)
+    {
+        return 2147483646u;
+    }
+
+    internal static char* allocateChars(std.ag* allocator, uint count)
+    {
+        uint num = count << 1;
+        void* result;
+        if (count > 2147483647)
+        {
+            num = uint.MaxValue;
+            result = allocateAligned(num);
+        }
+        else if (num >= 4096)
+        {
+            result = allocateAligned(num);
+        }
+        else if (num != 0)
+        {
+            result = @new(num);
+        }
+        else
+        {
+            result = null;
+        }
+        return (char*)result;
+    }
+
+    internal static void* allocateAligned(uint bytes)
+    {
+        uint num = bytes + 32 + 3;
+        num = ((num > bytes) ? num : uint.MaxValue);
+        void* block = @new(num);
+        if (block != null)
+        {
+            void* ptr = (void*)(((uint)block + 32 + 3) & 0xFFFFFFE0u);
+            *((uint*)ptr - 1) = (uint)block;
+            return ptr;
+        }
+        _invalid_parameter_noinfo_noreturn();
+        return null;
+    }
+
+    internal static std.s* assignString(std.s* target, std.s* source)
+    {
+        if (target != source)
+        {
+            char* data = (char*)source;
+            if (8L <= *((uint*)source + 5))
+            {
+                data = *(char**)source;
+            }
+            ael(target, data, *((uint*)source + 4));
+        }
+        return target;
+    }
+
+    internal static void managedDestroy(FoX.ConfigurationSetManaged* configSet)
+    {
+        freeRuntimeManagerHandle((bn*)configSet);
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static FoX.ConfigurationSetManaged* managedConstruct(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* other)
+    {
+        allocRuntimeManagerHandle((bn*)configSet, (bn*)other);
+        return configSet;
+    }
+
+    internal static FoX.ConfigurationSetManaged* managedCopy(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* other)
+    {
+        allocRuntimeManagerHandle((bn*)configSet, (bn*)other);
+        return configSet;
+    }
+
+    internal static FoX.ConfigurationSetManaged* managedAssign(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* other)
+    {
+        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager configurationSetRuntimeManager = readRuntimeManager((bn*)other);
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)configSet);
+        handle.Target = configurationSetRuntimeManager;
+        return configSet;
+    }
+
+    internal static FoX.ConfigurationSetManaged* managedAssignFrom(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* rhs)
+    {
+        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager configurationSetRuntimeManager = readRuntimeManager((bn*)rhs);
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)configSet);
+        handle.Target = configurationSetRuntimeManager;
+        return configSet;
+    }
+
+    internal static FoX.ConfigurationSetManaged* managedConstruct(FoX.ConfigurationSetManaged* configSet)
+    {
+        allocRuntimeManagerHandle((bn*)configSet);
+        return configSet;
+    }
+
+    internal static FoX.ConfigurationSetManaged* managedCreate()
+    {
+        FoX.ConfigurationSetManaged* ptr = (FoX.ConfigurationSetManaged*)@new(4u);
+        bool flag = false;
+        FoX.ConfigurationSetManaged* result;
+        try
+        {
+            if (ptr != null)
+            {
+                allocRuntimeManagerHandle((bn*)ptr);
+                result = ptr;
+            }
+            else
+            {
+                result = null;
+            }
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+            {
+                delete(ptr, 4u);
+            }
+        }
+        FoX.ConfigurationSetManaged* configSet = result;
+        setRuntimeManager((bn*)configSet, Kofax.ConfigSetManager.ConfigurationSetRuntimeManager.GetInstance());
+        return configSet;
+    }
+
+    internal static void managedLoad(FoX.ConfigurationSetManaged* configSet, std.s* configSetPath, std.s* activeConfigSet)
+    {
+        string text = toManagedString(configSetPath);
+        string text2 = toManagedString(activeConfigSet);
+        getRuntimeManager((bn*)configSet).Load("Transformation", text, text2);
+    }
+
+    internal static void managedSetSettingDefault(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* defaultValue)
+    {
+        string value = toManagedString(settingGroup);
+        string value2 = toManagedString(objectName);
+        string value3 = toManagedString(propertyName);
+        string value4 = toManagedString(defaultValue);
+        getRuntimeManager((bn*)configSet).SetSettingDefault(value, value2, value3, index, value4);
+    }
+
+    internal static void managedSetSettingValue(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* newValue)
+    {
+        string value = toManagedString(settingGroup);
+        string value2 = toManagedString(objectName);
+        string value3 = toManagedString(propertyName);
+        string value4 = toManagedString(newValue);
+        getRuntimeManager((bn*)configSet).SetSettingValue(value, value2, value3, index, value4);
+    }
+
+    internal static void managedSave(FoX.ConfigurationSetManaged* configSet)
+    {
+        getRuntimeManager((bn*)configSet).Save();
+    }
+
+    internal static void managedRemoveInstances()
+    {
+        ConfigurationSetRuntimeManager.RemoveInstances();
+    }
+
+    internal static void managedRenameObject(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* oldName, std.s* newName)
+    {
+        string value = toManagedString(settingGroup);
+        string value2 = toManagedString(oldName);
+        string value3 = toManagedString(newName);
+        getRuntimeManager((bn*)configSet).RenameObject(value, value2, value3);
+    }
+
+    internal static void managedRenameProperty(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* oldName, std.s* newName)
+    {
+        string value = toManagedString(settingGroup);
+        string value2 = toManagedString(oldName);
+        string value3 = toManagedString(newName);
+        getRuntimeManager((bn*)configSet).RenameProperty(value, value2, value3);
+    }
+
+    internal static void managedDeleteObject(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* objectName, int index)
+    {
+        string groupName = toManagedString(settingGroup);
+        string objectName2 = toManagedString(objectName);
+        getRuntimeManager((bn*)configSet).DeleteObject(groupName, objectName2, index);
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static ConfigurationSetRuntimeManager getRuntimeManager(bn* root)
+    {
+        return (ConfigurationSetRuntimeManager)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static bn* setRuntimeManager(bn* root, Kofax.ConfigSetManager.ConfigurationSetRuntimeManager manager)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
+        handle.Target = manager;
+        return root;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void freeRuntimeManagerHandle(bn* root)
+    {
+        ((GCHandle)(IntPtr)(*(int*)root)).Free();
+        *(int*)root = 0;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static bn* allocRuntimeManagerHandle(bn* root, bn* other)
+    {
+        GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)other);
+        *(int*)root = (int)(IntPtr)GCHandle.Alloc(gCHandle.Target);
+        return root;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static bn* allocRuntimeManagerHandle(bn* root)
+    {
+        *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
+        return root;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static Kofax.ConfigSetManager.ConfigurationSetRuntimeManager readRuntimeManager(bn* root)
+    {
+        return (ConfigurationSetRuntimeManager)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    internal static void registerExitHandler()
+    {
+        _atexit_m(&ahn);
+    }
+
+    internal static void adapterSave(FoX.ConfigurationSetAdapter* adapter)
+    {
+        managedSave(managedCreate());
+    }
+
+    internal static void adapterClose(FoX.ConfigurationSetAdapter* adapter)
+    {
+        managedRemoveInstances();
+        setStringSize((std.s*)((byte*)adapter + 4), 0u);
+    }
+
+    internal static void adapterDeleteObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* objectName, int index)
+    {
+        managedDeleteObject(managedCreate(), groupName, objectName, index);
+    }
+
+    internal static void adapterDeleteObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* objectName)
+    {
+        managedDeleteObject(managedCreate(), groupName, objectName, 0);
+    }
+
+    internal static void adapterRenameObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* oldName, std.s* newName)
+    {
+        managedRenameObject(managedCreate(), groupName, oldName, newName);
+    }
+
+    internal static void adapterRenameProperty(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* oldName, std.s* newName)
+    {
+        managedRenameProperty(managedCreate(), groupName, oldName, newName);
+    }
+
+    internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* newValue)
+    {
+        managedSetSettingValue(managedCreate(), settingGroup, objectName, propertyName, index, newValue);
+    }
+
+    internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, std.s* newValue)
+    {
+        managedSetSettingValue(managedCreate(), settingGroup, objectName, propertyName, 0, newValue);
+    }
+
+    internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* defaultValue)
+    {
+        managedSetSettingDefault(managedCreate(), settingGroup, objectName, propertyName, index, defaultValue);
+    }
+
+    internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, std.s* defaultValue)
+    {
+        managedSetSettingDefault(managedCreate(), settingGroup, objectName, propertyName, 0, defaultValue);
+    }
+
+    internal static std.s* copyStringFrom(std.s* target, std.s* _Right)
+    {
+        char* data = (char*)_Right;
+        if (8L <= *((uint*)_Right + 5))
+        {
+            data = *(char**)_Right;
+        }
+        return ajy(target, data, *((uint*)_Right + 4));
+    }
+
+    internal static void setStringSize(std.s* text, uint newSize)
+    {
+        *((uint*)text + 4) = newSize;
+        char* data = (char*)text;
+        if (8L <= *((uint*)text + 5))
+        {
+            data = *(char**)text;
+        }
+        *(short*)(data + newSize) = 0;
+    }
+
+    internal static void destroyStringStream(std.ch* stream)
+    {
+        std.ch* streamBase = (std.ch*)((byte*)stream + 104);
+        ale(streamBase);
+        destroyStreamBase((std.z*)streamBase);
+    }
+
+    internal static FoX.eConnectionType getConnectionType(FoX.Connection* connection)
+    {
+        return *((FoX.eConnectionType*)connection + 16);
+    }
+
+    internal static FoX.eInitializationState getInitializationState(FoX.Connection* connection)
+    {
+        return *((FoX.eInitializationState*)connection + 17);
+    }
+
+    internal static void setInitializationState(FoX.Connection* connection, FoX.eInitializationState newConnectionState)
+    {
+        *((FoX.eInitializationState*)connection + 17) = newConnectionState;
+    }
+
+    internal static mFoX.DatabaseWrapper* getDatabaseWrapper(FoX.Connection* connection)
+    {
+        aku(connection);
+        return *(mFoX.DatabaseWrapper**)((byte*)connection + 72);
+    }
+
+    internal static void releaseConnection(FoX.Connection* connection)
+    {
+        *((FoX.eInitializationState*)connection + 17) = FoX.eInitializationState.NOT_INITIALIZED;
+        void* ptr = *((void**)connection + 18);
+        if (ptr != null)
+        {
+            amh(ptr);
+        }
+    }
+
+    internal static void closeConnection(FoX.Connection* connection)
+    {
+        *((FoX.eInitializationState*)connection + 17) = FoX.eInitializationState.NOT_INITIALIZED;
+        void* ptr = *((void**)connection + 18);
+        if (ptr != null)
+        {
+            amh(ptr);
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool initializeConnection(FoX.Connection* connection)
+    {
+        aku(connection);
+        bool flag = amd(*(mFoX.DatabaseWrapper**)((byte*)connection + 72));
+        *((FoX.eInitializationState*)connection + 17) = ((!flag) ? FoX.eInitializationState.INITIALIZED_FAILED : FoX.eInitializationState.INITIALIZED_SUCCESS);
+        return flag;
+    }
+
+    internal static void copyConnection(FoX.Connection* connection, FoX.Connection* pOther)
+    {
+        assignString((std.s*)((byte*)connection + 8), (std.s*)((byte*)pOther + 16));
+        assignString((std.s*)((byte*)connection + 32), (std.s*)((byte*)pOther + 40));
+        *((FoX.eConnectionType*)connection + 14) = *((FoX.eConnectionType*)pOther + 16);
+    }
+
+    internal static int convertOpenMode(int mode)
+    {
+        int num = 0;
+        num = (((mode & 1) != 0) ? num : 4);
+        if ((mode & 2) == 0)
+        {
+            num |= 2;
+        }
+        if ((mode & 8) != 0)
+        {
+            num |= 8;
+        }
+        if ((mode & 4) != 0)
+        {
+            num |= 0x10;
+        }
+        return num;
+    }
+
+    internal static void setStringBuffer(std.ci* buffer, std.p* _Newstr)
+    {
+        all(buffer);
+        uint size = *((uint*)_Newstr + 4);
+        sbyte* data = (sbyte*)_Newstr;
+        if (16L <= *((uint*)_Newstr + 5))
+        {
+            data = *(sbyte**)_Newstr;
+        }
+        alq(buffer, data, size, *((int*)buffer + 15));
+    }
+
+    internal static void swapStringBuffers(std.ci* buffer, std.ci* _Right)
+    {
+        if (buffer != _Right)
+        {
+            swapStreamBuffers((std.y*)buffer, (std.y*)_Right);
+            int num = *((int*)buffer + 14);
+            *((int*)buffer + 14) = *((int*)_Right + 14);
+            *((int*)_Right + 14) = num;
+            int num2 = *((int*)buffer + 15);
+            *((int*)buffer + 15) = *((int*)_Right + 15);
+            *((int*)_Right + 15) = num2;
+        }
+    }
+
+    internal static sbyte* narrowStringData(std.p* text)
+    {
+        sbyte* result = (sbyte*)text;
+        if (16L <= *((uint*)text + 5))
+        {
+            result = *(sbyte**)text;
+        }
+        return result;
+    }
+
+    internal static void destroyDatabaseBase(mFoX.DatabaseBase* database)
+    {
+    }
+
+    internal static void initializeDatabaseBase(mFoX.DatabaseBase* database, std.s* connectionString)
+    {
+    }
+
+    internal static void setWrapperConnectionString(mFoX.DatabaseWrapper* wrapper, std.s* connectionString)
+    {
+        setConnectionString(*(mFoX.DatabaseBase**)((byte*)wrapper + 8), connectionString);
+    }
+
+    internal static void decodePassword(std.s* password)
+    {
+        decryptPassword(password);
+    }
+
+    internal static void encodePassword(std.s* password)
+    {
+        encryptPassword(password);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool getLastError(std.s* errorMessage)
+    {
+        return anq(errorMessage);
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void freeStringHandle(ew* root)
+    {
+        ((GCHandle)(IntPtr)(*(int*)root)).Free();
+        *(int*)root = 0;
+    }
+
+    internal static void destroyColumnVector(std.ev* vector)
+    {
+        aml(vector);
+    }
+
+    internal static void destroyColumnRange(std.ev* vector, mFoX.TableColumn** first, mFoX.TableColumn** last)
+    {
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool isTableWrapperOpen(mFoX.DatabaseTableWrapper* wrapper)
+    {
+        return isTableOpen(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8));
+    }
+
+    internal static void closeTableWrapper(mFoX.DatabaseTableWrapper* wrapper)
+    {
+        aow(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8));
+    }
+
+    internal static void executeTableQuery(mFoX.DatabaseTableWrapper* wrapper, FoX.SQLQuery* pQuery, FoX.SQLRecordSet* result)
+    {
+        aoz(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8), pQuery, result);
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool checkTableWrapper(mFoX.DatabaseTableWrapper* wrapper)
+    {
+        return apa(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8));
+    }
+
+    internal static void setTableConnectionString(mFoX.DatabaseTableWrapper* wrapper, std.s* connectionString)
+    {
+        apc(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8), connectionString);
+    }
+
+    internal static mFoX.eSQLFamily getSqlServerFamily(mFoX.DatabaseSQL* database)
+    {
+        return mFoX.eSQLFamily.SQLSERVER;
+    }
+
+    internal static mFoX.eSQLFamily getOracleFamily(mFoX.DatabaseORA* database)
+    {
+        return mFoX.eSQLFamily.ORACLE;
+    }
+
+    internal static mFoX.DatabaseBase* createDatabase(std.s* connectionString, mFoX.eConnectionType connectionType)
+    {
+        mFoX.DatabaseBase* result = null;
+        if (connectionType == mFoX.eConnectionType.eSQL)
+        {
+            mFoX.DatabaseSQL* ptr = (mFoX.DatabaseSQL*)@new(40u);
+            bool flag = false;
+            mFoX.DatabaseSQL* ptr2;
+            try
+            {
+                ptr2 = (ptr != null) ? anc(ptr) : null;
+                flag = true;
+            }
+            finally
+            {
+                if (!flag)
+                {
+                    delete(ptr, 40u);
+                }
+            }
+            result = (mFoX.DatabaseBase*)ptr2;
+        }
+        else if (connectionType == mFoX.eConnectionType.eODBC)
+        {
+            mFoX.DatabaseODBC* ptr3 = (mFoX.DatabaseODBC*)@new(40u);
+            bool flag2 = false;
+            mFoX.DatabaseODBC* ptr4;
+            try
+            {
+                ptr4 = (ptr3 != null) ? anh(ptr3) : null;
+                flag2 = true;
+            }
+            finally
+            {
+                if (!flag2)
+                {
+                    delete(ptr3, 40u);
+                }
+            }
+            result = (mFoX.DatabaseBase*)ptr4;
+        }
+        else if (connectionType == mFoX.eConnectionType.eORA)
+        {
+            mFoX.DatabaseORA* ptr5 = (mFoX.DatabaseORA*)@new(40u);
+            bool flag3 = false;
+            mFoX.DatabaseORA* ptr6;
+            try
+            {
+                ptr6 = (ptr5 != null) ? ank(ptr5) : null;
+                flag3 = true;
+            }
+            finally
+            {
+                if (!flag3)
+                {
+                    delete(ptr5, 40u);
+                }
+            }
+            result = (mFoX.DatabaseBase*)ptr6;
+        }
+        if (result != null)
+        {
+            char* data = (char*)connectionString;
+            if (8L <= *((uint*)connectionString + 5))
+            {
+                data = *(char**)connectionString;
+            }
+            string value = new string(data);
+            setHandleString((ew*)((byte*)result + 4), value);
+            *(mFoX.eConnectionType*)((byte*)result + 8) = connectionType;
+        }
+        return result;
+    }
+
+    internal static void setConnectionString(mFoX.DatabaseBase* database, std.s* connectionString)
+    {
+        char* data = (char*)connectionString;
+        if (8L <= *((uint*)connectionString + 5))
+        {
+            data = *(char**)connectionString;
+        }
+        setHandleString((ew*)((byte*)database + 4), new string(data));
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool isDatabaseOpen(mFoX.DatabaseBase* database)
+    {
+        return *((int*)database + 7) != 0;
+    }
+
+    internal static void encryptPassword(std.s* password)
+    {
+        char* data = (char*)password;
+        if (8L <= *((uint*)password + 5))
+        {
+            data = *(char**)password;
+        }
+        string s = new string(data);
+        DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
+        MemoryStream memoryStream = new MemoryStream();
+        CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateEncryptor(Encoding.ASCII.GetBytes("CHANGEME"), Encoding.ASCII.GetBytes("CHANGEME")), CryptoStreamMode.Write);
+        StreamWriter streamWriter = new StreamWriter(cryptoStream);
+        streamWriter.Write(s);
+        streamWriter.Flush();
+        cryptoStream.FlushFinalBlock();
+        streamWriter.Flush();
+        apk(Convert.ToBase64String(memoryStream.GetBuffer(), 0, (int)memoryStream.Length), password);
+        streamWriter.Close();
+        cryptoStream.Close();
+        memoryStream.Close();
+        dESCryptoServiceProvider.Clear();
+    }
+
+    internal static void decryptPassword(std.s* password)
+    {
+        char* data = (char*)password;
+        if (8L <= *((uint*)password + 5))
+        {
+            data = *(char**)password;
+        }
+        string text = new string(data);
+        DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
+        MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(text));
+        CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateDecryptor(Encoding.ASCII.GetBytes("CHANGEME"), Encoding.ASCII.GetBytes("CHANGEME")), CryptoStreamMode.Read);
+        StreamReader streamReader = new StreamReader(cryptoStream);
+        apk(streamReader.ReadToEnd(), password);
+        streamReader.Close();
+        cryptoStream.Close();
+        memoryStream.Close();
+        dESCryptoServiceProvider.Clear();
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static ey* setOracleConnection(ey* root, OracleConnection connection)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
+        handle.Target = connection;
+        return root;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void freeOracleConnectionHandle(ey* root)
+    {
+        ((GCHandle)(IntPtr)(*(int*)root)).Free();
+        *(int*)root = 0;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static ey* allocOracleConnectionHandle(ey* root)
+    {
+        *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
+        return root;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static ez* setOdbcConnection(ez* root, OdbcConnection connection)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
+        handle.Target = connection;
+        return root;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void freeOdbcConnectionHandle(ez* root)
+    {
+        ((GCHandle)(IntPtr)(*(int*)root)).Free();
+        *(int*)root = 0;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static ez* allocOdbcConnectionHandle(ez* root)
+    {
+        *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
+        return root;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static fa* setSqlConnection(fa* root, SqlConnection connection)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
+        handle.Target = connection;
+        return root;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void freeSqlConnectionHandle(fa* root)
+    {
+        ((GCHandle)(IntPtr)(*(int*)root)).Free();
+        *(int*)root = 0;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static fa* allocSqlConnectionHandle(fa* root)
+    {
+        *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
+        return root;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static string getHandleString(ew* root)
+    {
+        return (string)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static ew* setHandleString(ew* root, string value)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
+        handle.Target = value;
+        return root;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static ew* allocStringHandle(ew* root)
+    {
+        *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
+        return root;
+    }
+
+    internal static void getColumnInfo(mFoX.DatabaseTableBase* table, int index, std.s* name, int* type)
+    {
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool isTableOpen(mFoX.DatabaseTableBase* table)
+    {
+        return (*((int*)table + 10) != 0 || isDatabaseOpen(*(mFoX.DatabaseBase**)((byte*)table + 4))) ? true : false;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool allocateColumnVector(std.ev* vector, uint newCapacity)
+    {
+        *(uint*)vector = 0u;
+        *((uint*)vector + 1) = 0u;
+        *((uint*)vector + 2) = 0u;
+        if (newCapacity == 0)
+        {
+            return false;
+        }
+        if (newCapacity > 1073741823)
+        {
+            apf();
+        }
+        mFoX.TableColumn** ptr = allocateColumnArray((std.ex*)vector, newCapacity);
+        *(uint*)vector = (uint)ptr;
+        *((uint*)vector + 1) = (uint)ptr;
+        *((uint*)vector + 2) = (uint)((int)newCapacity * 4 + (nint)ptr);
+        return true;
+    }
+
+    internal static mFoX.TableColumn** allocateColumnArray(std.ex* allocator, uint count)
+    {
+        uint num = count << 2;
+        void* result;
+        if (count > 1073741823)
+        {
+            num = uint.MaxValue;
+            result = allocateAligned(num);
+        }
+        else if (num >= 4096)
+        {
+            result = allocateAligned(num);
+        }
+        else if (num != 0)
+        {
+            result = @new(num);
+        }
+        else
+        {
+            result = null;
+        }
+        return (mFoX.TableColumn**)result;
+    }
+
+    internal static mFoX.TableColumn** moveColumns(mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest, std.ex* allocator)
+    {
+        uint num = (uint)((int)_Last - (nint)_First);
+        memmove(_Dest, _First, num);
+        return (mFoX.TableColumn**)((int)num + (nint)_Dest);
+    }
+
+    internal static mFoX.TableColumn** copyColumns(mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest)
+    {
+        uint num = (uint)((int)_Last - (nint)_First);
+        memmove(_Dest, _First, num);
+        return (mFoX.TableColumn**)((int)num + (nint)_Dest);
+    }
+
+    internal static FoX.SQLTableField.eSQLFieldType getFieldType(string columnType)
+    {
+        FoX.SQLTableField.eSQLFieldType eSQLFieldType = FoX.SQLTableField.eSQLFieldType.NOTDEF;
+        if (columnType.Equals("System.String"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLString;
+        }
+        else if (columnType.Equals("System.Boolean"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLBoolean;
+        }
+        else if (columnType.Equals("System.Byte"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLByte;
+        }
+        else if (columnType.Equals("System.SByte"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLByte;
+        }
+        else if (columnType.Equals("System.Int32"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLInt;
+        }
+        else if (columnType.Equals("System.Int16"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLShort;
+        }
+        else if (columnType.Equals("System.Int64"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLLong;
+        }
+        else if (columnType.Equals("System.Single"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLFloat;
+        }
+        else if (columnType.Equals("System.Double"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLDouble;
+        }
+        else if (columnType.Equals("System.Decimal"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLDecimal;
+        }
+        else if (columnType.Equals("System.DateTime"))
+        {
+            eSQLFieldType = FoX.SQLTableField.eSQLFieldType.eSQLDateTime;
+        }
+        return eSQLFieldType;
+    }
+
+    internal static object convertFieldValue(string value, FoX.SQLTableField.eSQLFieldType type)
+    {
+        return type switch
+        {
+            FoX.SQLTableField.eSQLFieldType.eSQLString => value, 
+            FoX.SQLTableField.eSQLFieldType.eSQLBoolean => (!value.Equals("0")) ? ((!value.Equals("1")) ? ((!value.Equals("-1")) ? Convert.ToBoolean(value) : true) : true) : false, 
+            FoX.SQLTableField.eSQLFieldType.eSQLByte => Convert.ToByte(value), 
+            FoX.SQLTableField.eSQLFieldType.eSQLInt => Convert.ToInt32(value), 
+            FoX.SQLTableField.eSQLFieldType.eSQLShort => Convert.ToInt16(value), 
+            FoX.SQLTableField.eSQLFieldType.eSQLFloat => Convert.ToSingle(value), 
+            FoX.SQLTableField.eSQLFieldType.eSQLDouble => Convert.ToDouble(value), 
+            FoX.SQLTableField.eSQLFieldType.eSQLDecimal => Convert.ToDecimal(value), 
+            FoX.SQLTableField.eSQLFieldType.eSQLDateTime => Convert.ToDateTime(value), 
+            _ => value, 
+        };
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool stringEquals(std.s* _Left, char* _Ptr)
+    {
+        char* ptr = _Ptr;
+        if (*(short*)_Ptr != 0)
+        {
+            do
+            {
+                ptr++;
+            }
+            while (*(short*)ptr != 0);
+        }
+        int num = (int)((long)((byte*)ptr - (byte*)_Ptr) >> 1);
+        char* ptr2 = (char*)_Left;
+        if (8L <= *((uint*)_Left + 5))
+        {
+            ptr2 = *(char**)_Left;
+        }
+        uint num2 = *((uint*)_Left + 4);
+        return num2 == num && compareChars(ptr2, _Ptr, num2) == 0;
+    }
+
+    internal static int compareChars(char* _First1, char* _First2, uint _Count)
+    {
+        char* ptr = _First1;
+        char* ptr2 = _First2;
+        int result = 0;
+        while (_Count > 0)
+        {
+            if (*(ushort*)ptr != *(ushort*)ptr2)
+            {
+                return (*(ushort*)ptr < *(ushort*)ptr2) ? -1 : 1;
+            }
+            ptr++;
+            ptr2++;
+            _Count--;
+        }
+        return result;
+    }
+
+    internal static void closeOdbcConnection(mFoX.DatabaseODBC* database)
+    {
+        try
+        {
+            mFoX.DatabaseODBC* ptr = (mFoX.DatabaseODBC*)((byte*)database + 36);
+            if (getOdbcConnection((ez*)ptr).State == ConnectionState.Open)
+            {
+                getOdbcConnection((ez*)ptr).Close();
+            }
+        }
+        catch (Exception ex)
+        {
+            if (ex.InnerException != null)
+            {
+                apk(ex.Message + " [DatabaseODBC::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+            }
+            else
+            {
+                apk(ex.Message + " [DatabaseODBC::CloseConnection]", (std.s*)((byte*)database + 12));
+            }
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool odbcTableExists(mFoX.DatabaseODBC* database, string SCHEMA, string tableName)
+    {
+        bool result = false;
+        DataTable dataTable = getOdbcConnection((ez*)database + 9).GetSchema(SCHEMA);
+        string filter = "TABLE_NAME = '" + tableName.Replace("'", "''") + "'";
+        DataRow[] array = dataTable.Select(filter);
+        if (array.Length > 1)
+        {
+            dataTable.CaseSensitive = true;
+            array = dataTable.Select(filter);
+        }
+        result = array.Length == 1;
+        if (dataTable != null)
+        {
+            dataTable.Dispose();
+        }
+        return result;
+    }
+
+    internal static mFoX.eSQLFamily getOdbcSqlFamily(mFoX.DatabaseODBC* database)
+    {
+        mFoX.DatabaseODBC* ptr = (mFoX.DatabaseODBC*)((byte*)database + 36);
+        if (getOdbcConnection((ez*)ptr).Driver.ToUpper().Contains("ORA"))
+        {
+            return mFoX.eSQLFamily.ORACLE;
+        }
+        if (getOdbcConnection((ez*)ptr).Driver.ToUpper().Contains("ORCL"))
+        {
+            return mFoX.eSQLFamily.ORACLE;
+        }
+        if (getOdbcConnection((ez*)ptr).Driver.ToUpper().Contains("MY"))
+        {
+            return mFoX.eSQLFamily.MYSQL;
+        }
+        if (getOdbcConnection((ez*)ptr).Driver.ToUpper().Contains("PSQL"))
+        {
+            return mFoX.eSQLFamily.MYSQL;
+        }
+        return mFoX.eSQLFamily.SQLSERVER;
+    }
+
+    internal static string getOdbcParameterName(mFoX.DatabaseODBC* database, string id)
+    {
+        return "?";
+    }
+
+    internal static DataTable getOdbcColumnSchema(mFoX.DatabaseODBC* database, string tableName)
+    {
+        string[] restrictionValues = new string[3];
+        if (tableName.Contains(".") && !tableName.EndsWith(".txt") && !tableName.EndsWith(".csv"))
+        {
+            int num = tableName.IndexOf(".");
+            restrictionValues[2] = tableName.Substring(num + 1);
+        }
+        else
+        {
+            restrictionValues[2] = tableName;
+        }
+        return getOdbcConnection((ez*)database + 9).GetSchema("Columns", restrictionValues);
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static DataRow[] getRows(fc* root)
+    {
+        return (DataRow[])((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static fc* setRows(fc* root, DataRow[] rows)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
+        handle.Target = rows;
+        return root;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void freeRowsHandle(fc* root)
+    {
+        ((GCHandle)(IntPtr)(*(int*)root)).Free();
+        *(int*)root = 0;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static fc* allocRowsHandle(fc* root)
+    {
+        *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
+        return root;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static OdbcConnection getOdbcConnection(ez* root)
+    {
+        return (OdbcConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static OdbcConnection readOdbcConnection(ez* root)
+    {
+        return (OdbcConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    internal static void closeSqlConnection(mFoX.DatabaseSQL* database)
+    {
+        try
+        {
+            mFoX.DatabaseSQL* ptr = (mFoX.DatabaseSQL*)((byte*)database + 36);
+            if (getSqlConnection((fa*)ptr).State == ConnectionState.Open)
+            {
+                getSqlConnection((fa*)ptr).Close();
+            }
+        }
+        catch (Exception ex)
+        {
+            if (ex.InnerException != null)
+            {
+                apk(ex.Message + " [DatabaseSQL::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+            }
+            else
+            {
+                apk(ex.Message + " [DatabaseSQL::CloseConnection]", (std.s*)((byte*)database + 12));
+            }
+        }
+    }
+
+    internal static string getSqlParameterName(mFoX.DatabaseSQL* database, string id)
+    {
+        return "@" + id;
+    }
+
+    internal static DataTable getSqlColumnSchema(mFoX.DatabaseSQL* database, string tableName)
+    {
+        string[] restrictionValues = new string[3];
+        if (tableName.Contains("."))
+        {
+            int num = tableName.IndexOf(".");
+            restrictionValues[2] = tableName.Substring(num + 1);
+        }
+        else
+        {
+            restrictionValues[2] = tableName;
+        }
+        return getSqlConnection((fa*)database + 9).GetSchema("Columns", restrictionValues);
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static SqlConnection getSqlConnection(fa* root)
+    {
+        return (SqlConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static SqlConnection readSqlConnection(fa* root)
+    {
+        return (SqlConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    internal static void closeOracleConnection(mFoX.DatabaseORA* database)
+    {
+        try
+        {
+            mFoX.DatabaseORA* ptr = (mFoX.DatabaseORA*)((byte*)database + 36);
+            if (getOracleConnection((ey*)ptr).State == ConnectionState.Open)
+            {
+                getOracleConnection((ey*)ptr).Close();
+            }
+        }
+        catch (Exception ex)
+        {
+            if (ex.InnerException != null)
+            {
+                apk(ex.Message + " [DatabaseORA::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+            }
+            else
+            {
+                apk(ex.Message + " [DatabaseORA::CloseConnection]", (std.s*)((byte*)database + 12));
+            }
+        }
+    }
+
+    internal static DataTable queryOracle(mFoX.DatabaseORA* database, string sql)
+    {
+        DataTable result = new DataTable();
+        OracleCommand selectCommand = new OracleCommand(sql);
+        selectCommand.Connection = readOracleConnection((ey*)database + 9);
+        new OracleDataAdapter(selectCommand).Fill(result);
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool oracleTableExists(mFoX.DatabaseORA* database, string SCHEMA, string FILTER, string tableName)
+    {
+        string[] restrictionValues;
+        string text;
+        DataTable dataTable;
+        if (!tableName.Contains("."))
+        {
+            text = FILTER + " = '" + tableName.Replace("'", "''") + "' ";
+            dataTable = getOracleConnection((ey*)database + 9).GetSchema(SCHEMA);
+        }
+        else
+        {
+            string text3 = tableName.Split('.')[0].Replace("\"", "");
+            string text4 = tableName.Split('.')[1].Replace("\"", "");
+            text = FILTER + " = '" + text4.Replace("'", "''") + "' ";
+            restrictionValues = new string[1] { text3 };
+            dataTable = getOracleConnection((ey*)database + 9).GetSchema(SCHEMA, restrictionValues);
+        }
+        dataTable.CaseSensitive = true;
+        DataRow[] array = dataTable.Select(text);
+        return (array.Length != 1) ? false : true;
+    }
+
+    internal static string getOracleParameterName(mFoX.DatabaseORA* database, string id)
+    {
+        return ":" + id;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static OracleConnection getOracleConnection(ey* root)
+    {
+        return (OracleConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static OracleConnection readOracleConnection(ey* root)
+    {
+        return (OracleConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    internal static void destroySqlTable(mFoX.DatabaseTableSQL* table)
+    {
+        aon((mFoX.DatabaseTableBase*)table);
+    }
+
+    internal static uint calculateColumnGrowth(std.ev* vector, uint newSize)
+    {
+        uint num = (uint)((int)(*((uint*)vector + 2) - *(uint*)vector) >> 2);
+        uint num2 = num >> 1;
+        if (num > 1073741823 - num2)
+        {
+            return newSize;
+        }
+        num2 += num;
+        return Math.Max(num2, newSize);
+    }
+
+    internal static void moveColumnRange(std.ev* vector, mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest)
+    {
+        moveColumnsWith(_First, _Last, _Dest, (std.ex*)vector);
+    }
+
+    internal static mFoX.TableColumn** moveColumnsWith(mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest, std.ex* allocator)
+    {
+        uint num = (uint)((int)_Last - (nint)_First);
+        memmove(_Dest, _First, num);
+        return (mFoX.TableColumn**)((int)num + (nint)_Dest);
+    }
+
+    internal static void destroyOdbcTable(mFoX.DatabaseTableODBC* table)
+    {
+        aon((mFoX.DatabaseTableBase*)table);
+    }
+
+    internal static void destroyOracleTable(mFoX.DatabaseTableORA* table)
+    {
+        aon((mFoX.DatabaseTableBase*)table);
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static string readHandleString(ew* root)
+    {
+        return (string)((GCHandle)(IntPtr)(*(int*)root)).Target;
+    }
+
+    internal static void throwNestedModuleLoadException(Exception innerException, Exception nestedException)
+    {
+        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+    }
+
+    internal static void throwModuleLoadException(string errorMessage)
+    {
+        throw new b.ModuleLoadException(errorMessage);
+    }
+
+    internal static void throwModuleLoadException(string errorMessage, Exception innerException)
+    {
+        throw new b.ModuleLoadException(errorMessage, innerException);
+    }
+
+    internal static void addUninitializeHandler(EventHandler handler)
+    {
+        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static Guid toManagedGuid(_GUID* guid)
+    {
+        return new Guid(*(uint*)guid, *((ushort*)guid + 2), *((ushort*)guid + 3), *((byte*)guid + 8), *((byte*)guid + 9), *((byte*)guid + 10), *((byte*)guid + 11), *((byte*)guid + 12), *((byte*)guid + 13), *((byte*)guid + 14), *((byte*)guid + 15));
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool __scrt_is_safe_for_managed_code()
+    {
+        return __scrt_native_dllmain_reason > 1;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static int keepAliveCallback(void* cookie)
+    {
+        GC.KeepAlive(int.MaxValue);
+        return 0;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool isInitializationRequired()
+    {
+        if (!(asn() && !ack))
+        {
+            if (aso() && !acr)
+            {
+                return __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized;
+            }
+            return false;
+        }
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool readStartupFlag()
+    {
+        return aci;
+    }
+
+    internal static void resetInitializedFlag()
+    {
+        initializedFlag = 0;
+    }
+
+    internal static void resetUninitializedFlag()
+    {
+        uninitializedFlag = 0;
+    }
+
+    internal static void resetDefaultDomainFlag()
+    {
+        defaultDomainFlag = false;
+    }
+
+    internal static void resetAppDomainProgress()
+    {
+        appDomainProgress = b.Progress.NotStarted;
+    }
+
+    internal static void resetProcessProgress()
+    {
+        processProgress = b.Progress.NotStarted;
+    }
+
+    internal static void resetVtableProgress()
+    {
+        vtableProgress = b.Progress.NotStarted;
+    }
+
+    internal static void resetNativeProgress()
+    {
+        nativeProgress = b.Progress.NotStarted;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static void initializeDefaultDomain(b.LanguageSupport* support)
+    {
+        setHandleString((ew*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        asr();
+    }
+
+    [System.Security.SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static void registerUnloadHandler(b.LanguageSupport* support)
+    {
+        setHandleString((ew*)support, "The C++ module failed to load during registration for the unload events.\n");
+        addUninitializeHandler(onDomainUnload);
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void callAppExitCallback()
+    {
+        _app_exit_callback();
+    }
+
+    [System.Security.SecurityCritical]
+    internal static int exitCallback(void* cookie)
+    {
+        _exit_callback();
+        ack = false;
+        if (aco)
+        {
+            _cexit();
+            __scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
+            aco = false;
+        }
+        acr = false;
+        return 0;
+    }
+
+    [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
+    [System.Security.SecurityCritical]
+    [System.Runtime.ConstrainedExecution.PrePrepareMethod]
+    internal static void onDomainUnload(object sender, EventArgs e)
+    {
+        if (initializedFlag != 0)
+        {
+            if (Interlocked.Exchange(ref uninitializedFlag, 1) == 0)
+            {
+                int num = Interlocked.Decrement(ref acl);
+                callAppExitCallback();
+                if (num == 0)
+                {
+                    ati();
+                }
+            }
+        }
+    }
+
+    [System.Security.SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
+    internal static void cleanupAfterFailure(b.LanguageSupport* support, Exception innerException)
+    {
+        try
+        {
+            int num = Interlocked.Decrement(ref acl);
+            callAppExitCallback();
+            if (num == 0)
+            {
+                ati();
+            }
+        }
+        catch (Exception ex)
+        {
+            throwNestedModuleLoadException(innerException, ex);
+        }
+        catch
+        {
+            throwNestedModuleLoadException(innerException, null);
+        }
+    }
+
+    [System.Security.SecurityCritical]
+    internal static b.LanguageSupport* constructLanguageSupport(b.LanguageSupport* support)
+    {
+        allocStringHandle((ew*)support);
+        return support;
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void destroyLanguageSupport(b.LanguageSupport* support)
+    {
+        freeStringHandle((ew*)support);
+    }
+
+    [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void initializeLanguageSupport(b.LanguageSupport* support)
+    {
+        bool flag = false;
+        RuntimeHelpers.PrepareConstrainedRegions();
+        try
+        {
+            setHandleString((ew*)support, "The C++ module failed to load.\n");
+            RuntimeHelpers.PrepareConstrainedRegions();
+            try
+            {
+            }
+            finally
+            {
+                Interlocked.Increment(ref acl);
+                flag = true;
+            }
+            atf(support);
+        }
+        catch (Exception ex)
+        {
+            if (flag)
+            {
+                cleanupAfterFailure(support, ex);
+            }
+            throwModuleLoadException(getHandleString((ew*)support), ex);
+        }
+        catch
+        {
+            if (flag)
+            {
+                cleanupAfterFailure(support, null);
+            }
+            throwModuleLoadException(getHandleString((ew*)support), (Exception)null);
+        }
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static ValueType getLockHandle()
+    {
+        if (lockHandle != null)
+        {
+            return GCHandle.FromIntPtr(new IntPtr(lockHandle));
+        }
+        return null;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void setLockObject(object value)
+    {
+        lockHandle = null;
+        atq(value);
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool hasLockObject()
+    {
+        return atr() != null;
+    }
+
+    [System.Security.SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static void addLockReference()
+    {
+        if (!hasLockObject())
+        {
+            setLockObject(new object());
+            lockRefCount = 0;
+        }
+        lockRefCount++;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void releaseLockReference()
+    {
+        lockRefCount--;
+        if (lockRefCount == 0)
+        {
+            ats();
+        }
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void enterLock()
+    {
+        Monitor.Enter(atr());
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void exitLock()
+    {
+        Monitor.Exit(atr());
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool tryEnterLock()
+    {
+        bool result = false;
+        if (hasLockObject())
+        {
+            enterLock();
+            result = true;
+        }
+        return result;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool tryExitLock()
+    {
+        bool result = false;
+        if (hasLockObject())
+        {
+            exitLock();
+            result = true;
+        }
+        return result;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool initializeLock()
+    {
+        addLockReference();
+        return hasLockObject();
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static void uninitializeLock()
+    {
+        releaseLockReference();
+    }
+
+    [System.Security.SecurityCritical]
+    internal static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+    {
+        bool num = true;
+        delegate*<void> registered = null;
+        if (func == null)
+        {
+            return -1;
+        }
+        if (tryEnterLock() == num)
+        {
+            try
+            {
+                delegate*<void>* begin = (delegate*<void>*)DecodePointer(*__ponexitbegin_e);
+                delegate*<void>* end = (delegate*<void>*)DecodePointer(*__ponexitend_e);
+                int num2 = (int)((byte*)end - (byte*)begin);
+                if (*__pexit_list_size - 1 < (uint)(num2 >> 2))
+                {
+                    try
+                    {
+                        uint num3 = *__pexit_list_size << 2;
+                        uint num4 = 2048u;
+                        if (num3 < 2048)
+                        {
+                            num4 = num3;
+                        }
+                        IntPtr intPtr = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(num3 + num4)));
+                        end = (delegate*<void>*)((byte*)intPtr.ToPointer() + num2);
+                        begin = (delegate*<void>*)intPtr.ToPointer();
+                        uint num7 = *__pexit_list_size;
+                        uint addend = ((512 >= num7) ? num7 : 512u);
+                        *__pexit_list_size = num7 + addend;
+                    }
+                    catch (OutOfMemoryException)
+                    {
+                        IntPtr intPtr2 = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size << 2) + 8));
+                        end = (delegate*<void>*)((byte*)intPtr2.ToPointer() + ((byte*)end - (byte*)begin));
+                        begin = (delegate*<void>*)intPtr2.ToPointer();
+                        *__pexit_list_size = *__pexit_list_size + 4;
+                    }
+                }
+                *end = func;
+                end++;
+                registered = func;
+                *__ponexitbegin_e = (delegate*<void>*)EncodePointer(begin);
+                *__ponexitend_e = (delegate*<void>*)EncodePointer(end);
+            }
+            catch (OutOfMemoryException)
+            {
+            }
+            finally
+            {
+                tryExitLock();
+            }
+        }
+        return (registered != null) ? 0 : (-1);
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static int _initatexit_m()
+    {
+        bool num = true;
+        int result = 0;
+        if (initializeLock() == num)
+        {
+            IntPtr intPtr = Marshal.AllocHGlobal(128);
+            adb = (delegate*<void>*)EncodePointer((void*)intPtr);
+            adg = adb;
+            adc = 32u;
+            result = 1;
+        }
+        return result;
+    }
+
+    [System.Security.SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static int _initatexit_app_domain()
+    {
+        bool num = true;
+        if (initializeLock() == num)
+        {
+            IntPtr intPtr = Marshal.AllocHGlobal(128);
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer((void*)intPtr);
+            __onexitend_app_domain = __onexitbegin_app_domain;
+            __exit_list_size_app_domain = 32u;
+        }
+        return 1;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static ModuleHandle getModuleHandle()
+    {
+        return typeof(b.ThisModule).Module.ModuleHandle;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static delegate*<void*> resolveMethodPointer(delegate*<void*> methodToken)
+    {
+        ModuleHandle moduleHandle = getModuleHandle();
+        RuntimeMethodHandle methodHandle = moduleHandle.ResolveMethodHandle((int)(void*)methodToken);
+        return (delegate*<void*>)methodHandle.GetFunctionPointer().ToPointer();
+    }
+}
