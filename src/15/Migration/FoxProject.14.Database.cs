@@ -1,0 +1,189 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Data.Odbc;
+using System.Data.SqlClient;
+using System.Runtime.InteropServices;
+using Oracle.ManagedDataAccess.Client;
+
+// The databases of a FoX connection (SQL Server, ODBC, Oracle) and their tables.
+internal unsafe partial class Module1
+{
+    internal static mFoX.DatabaseSQL* anc(mFoX.DatabaseSQL* database)
+    {
+        allocStringHandle((ew*)((byte*)database + 4));
+        initializeEmptyString((std.s*)((byte*)database + 12));
+        setSqlConnection(allocSqlConnectionHandle((fa*)database + 9), new SqlConnection());
+        return database;
+    }
+
+    internal static mFoX.DatabaseODBC* anh(mFoX.DatabaseODBC* database)
+    {
+        allocStringHandle((ew*)((byte*)database + 4));
+        initializeEmptyString((std.s*)((byte*)database + 12));
+        setOdbcConnection(allocOdbcConnectionHandle((ez*)database + 9), new OdbcConnection());
+        return database;
+    }
+
+    internal static mFoX.DatabaseORA* ank(mFoX.DatabaseORA* database)
+    {
+        allocStringHandle((ew*)((byte*)database + 4));
+        initializeEmptyString((std.s*)((byte*)database + 12));
+        setOracleConnection(allocOracleConnectionHandle((ey*)database + 9), new OracleConnection());
+        return database;
+    }
+
+    internal static void aku(FoX.Connection* connection)
+    {
+        if (*(mFoX.DatabaseWrapper**)((byte*)connection + 72) == null)
+        {
+            mFoX.DatabaseWrapper* wrapper = (mFoX.DatabaseWrapper*)@new(16u);
+            *(mFoX.DatabaseBase**)((byte*)wrapper + 8) = createDatabase((std.s*)((byte*)connection + 40), (mFoX.eConnectionType)getConnectionType(connection));
+            *(mFoX.DatabaseWrapper**)((byte*)connection + 72) = wrapper;
+        }
+    }
+
+    // The connection of any kind (SqlConnection, OdbcConnection, OracleConnection) in the slot at +36.
+    [System.Security.SecuritySafeCritical]
+    internal static DbConnection getDatabaseConnection(mFoX.DatabaseBase* database)
+    {
+        return (DbConnection)((GCHandle)(IntPtr)(*((int*)database + 9))).Target;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool amd(mFoX.DatabaseWrapper* wrapper)
+    {
+        mFoX.DatabaseBase* database = *(mFoX.DatabaseBase**)((byte*)wrapper + 8);
+        try
+        {
+            getDatabaseConnection(database).ConnectionString = getHandleString((ew*)((byte*)database + 4));
+            getDatabaseConnection(database).Open();
+            return true;
+        }
+        catch (Exception ex)
+        {
+            string kind = new string[] { "DatabaseSQL", "DatabaseODBC", "DatabaseORA" }[*((int*)database + 2)];
+            if (ex.InnerException != null)
+            {
+                apk(ex.Message + " [" + kind + "::OpenConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+            }
+            else
+            {
+                apk(ex.Message + " [" + kind + "::OpenConnection]", (std.s*)((byte*)database + 12));
+            }
+            return false;
+        }
+    }
+
+    internal static void amh(void* wrapper)
+    {
+        closeDatabaseConnection(*(mFoX.DatabaseBase**)((byte*)wrapper + 8));
+    }
+
+    internal static void closeDatabaseConnection(mFoX.DatabaseBase* database)
+    {
+        switch (*(mFoX.eConnectionType*)((byte*)database + 8))
+        {
+            case mFoX.eConnectionType.eSQL:
+                closeSqlConnection((mFoX.DatabaseSQL*)database);
+                break;
+            case mFoX.eConnectionType.eODBC:
+                closeOdbcConnection((mFoX.DatabaseODBC*)database);
+                break;
+            case mFoX.eConnectionType.eORA:
+                closeOracleConnection((mFoX.DatabaseORA*)database);
+                break;
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool anq(std.s* errorMessage)
+    {
+        int error = Marshal.GetLastWin32Error();
+        if (error == 0)
+        {
+            return false;
+        }
+        apk(new System.ComponentModel.Win32Exception(error).Message, errorMessage);
+        return true;
+    }
+
+    internal static void aow(mFoX.DatabaseTableBase* table)
+    {
+        *((int*)table + 10) = 0;
+        closeDatabaseConnection(*(mFoX.DatabaseBase**)((byte*)table + 4));
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool apa(mFoX.DatabaseTableBase* table)
+    {
+        return isDatabaseOpen(*(mFoX.DatabaseBase**)((byte*)table + 4));
+    }
+
+    internal static void apc(mFoX.DatabaseTableBase* table, std.s* connectionString)
+    {
+        setConnectionString(*(mFoX.DatabaseBase**)((byte*)table + 4), connectionString);
+    }
+
+    internal static void aoz(mFoX.DatabaseTableBase* table, FoX.SQLQuery* query, FoX.SQLRecordSet* result)
+    {
+        mFoX.DatabaseBase* database = *(mFoX.DatabaseBase**)((byte*)table + 4);
+        DbCommand command = getDatabaseConnection(database).CreateCommand();
+        std.s text;
+        command.CommandText = toManagedString(getQueryText(query, &text));
+        destroyString(&text);
+        for (uint index = 0; index < (uint)getParameterCount(query); index++)
+        {
+            string id = toManagedString(getParameterName(query, &text, index));
+            destroyString(&text);
+            DbParameter parameter = command.CreateParameter();
+            switch (*(mFoX.eConnectionType*)((byte*)database + 8))
+            {
+                case mFoX.eConnectionType.eSQL:
+                    parameter.ParameterName = getSqlParameterName((mFoX.DatabaseSQL*)database, id);
+                    break;
+                case mFoX.eConnectionType.eODBC:
+                    parameter.ParameterName = getOdbcParameterName((mFoX.DatabaseODBC*)database, id);
+                    break;
+                case mFoX.eConnectionType.eORA:
+                    parameter.ParameterName = getOracleParameterName((mFoX.DatabaseORA*)database, id);
+                    break;
+            }
+            parameter.Value = convertFieldValue(toManagedString(getParameterValue(query, &text, index)), getParameterType(query, index));
+            destroyString(&text);
+            command.Parameters.Add(parameter);
+        }
+        if (!isSelectQuery(query))
+        {
+            command.ExecuteNonQuery();
+            return;
+        }
+        using (DbDataReader reader = command.ExecuteReader())
+        {
+            std.s name;
+            std.s value;
+            initializeEmptyString(&name);
+            initializeEmptyString(&value);
+            while (reader.Read())
+            {
+                FoX.SQLRow* row = createRow();
+                for (int column = 0; column < reader.FieldCount; column++)
+                {
+                    FoX.SQLColumn* sqlColumn = createColumn();
+                    apk(reader.GetName(column), &name);
+                    apk(reader[column].ToString(), &value);
+                    setColumnData(sqlColumn, &name, &value);
+                    addColumn(row, sqlColumn);
+                }
+                addRow(result, row);
+            }
+            destroyString(&name);
+            destroyString(&value);
+        }
+    }
+
+    internal static void aon(mFoX.DatabaseTableBase* table)
+    {
+        destroyColumnVector((std.ev*)((byte*)table + 44));
+    }
+}

@@ -1,0 +1,384 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Text;
+
+// The module's start and stop (C++/CLI language support, exit lists, the lock) and its native strings.
+internal unsafe partial class Module1
+{
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static int acl;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static bool ack;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static bool acr;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static bool aco;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static bool aci;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static __scrt_native_startup_state __scrt_current_native_startup_state;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static uint __scrt_native_dllmain_reason = uint.MaxValue;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static void** adb;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static void** adg;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static uint adc;
+
+    [System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static bool ft;
+
+    static Module1()
+    {
+        b.LanguageSupport languageSupport;
+        constructLanguageSupport(&languageSupport);
+        try
+        {
+            initializeLanguageSupport(&languageSupport);
+        }
+        finally
+        {
+            destroyLanguageSupport(&languageSupport);
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool asn()
+    {
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool aso()
+    {
+        return false;
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void atf(b.LanguageSupport* support)
+    {
+        defaultDomainFlag = AppDomain.CurrentDomain.IsDefaultAppDomain();
+        if (isInitializationRequired())
+        {
+            initializeDefaultDomain(support);
+        }
+        if (defaultDomainFlag && !ack)
+        {
+            setHandleString((ew*)support, "The C++ module failed to load during process initialization.\n");
+            processProgress = b.Progress.Started;
+            _initatexit_m();
+            registerAssemblyResolver();
+            registerExitHandler();
+            processProgress = b.Progress.Finished;
+            ack = true;
+        }
+        setHandleString((ew*)support, "The C++ module failed to load during appdomain initialization.\n");
+        appDomainProgress = b.Progress.Started;
+        _initatexit_app_domain();
+        appDomainProgress = b.Progress.Finished;
+        initializedFlag = 1;
+        registerUnloadHandler(support);
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void asr()
+    {
+        keepAliveCallback(null);
+        aci = true;
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void ati()
+    {
+        if (aci)
+        {
+            exitCallback(null);
+        }
+    }
+
+    [System.Security.SecurityCritical]
+    internal static int _atexit_m(delegate*<void> func)
+    {
+        fixed (uint* size = &adc)
+        fixed (void*** end = &adg)
+        fixed (void*** begin = &adb)
+        {
+            return _atexit_helper(func, size, end, begin);
+        }
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void _exit_callback()
+    {
+        fixed (uint* size = &adc)
+        fixed (void*** end = &adg)
+        fixed (void*** begin = &adb)
+        {
+            callExitList(size, end, begin);
+        }
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void _app_exit_callback()
+    {
+        fixed (uint* size = &__exit_list_size_app_domain)
+        fixed (void*** end = &__onexitend_app_domain)
+        fixed (void*** begin = &__onexitbegin_app_domain)
+        {
+            callExitList(size, end, begin);
+        }
+    }
+
+    // Calls the list's functions, last registered first, then frees the list and clears it.
+    [System.Security.SecurityCritical]
+    internal static void callExitList(uint* __pexit_list_size, void*** __ponexitend_e, void*** __ponexitbegin_e)
+    {
+        if (*__pexit_list_size == 0)
+        {
+            return;
+        }
+        void** begin = (void**)DecodePointer(*__ponexitbegin_e);
+        void** end = (void**)DecodePointer(*__ponexitend_e);
+        try
+        {
+            while (--end >= begin)
+            {
+                delegate*<void> func = (delegate*<void>)*end;
+                *end = null;
+                if (func != null)
+                {
+                    func();
+                }
+            }
+        }
+        finally
+        {
+            Marshal.FreeHGlobal(new IntPtr(begin));
+            *__ponexitbegin_e = null;
+            *__ponexitend_e = null;
+            *__pexit_list_size = 0;
+            uninitializeLock();
+        }
+    }
+
+    internal static void ahn()
+    {
+        managedRemoveInstances();
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void atq(object value)
+    {
+        ValueType handle = getLockHandle();
+        if (handle == null)
+        {
+            lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+        }
+        else
+        {
+            GCHandle gCHandle = (GCHandle)handle;
+            gCHandle.Target = value;
+        }
+    }
+
+    [System.Security.SecurityCritical]
+    internal static object atr()
+    {
+        ValueType handle = getLockHandle();
+        return (handle == null) ? null : ((GCHandle)handle).Target;
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void ats()
+    {
+        ValueType handle = getLockHandle();
+        if (handle != null)
+        {
+            ((GCHandle)handle).Free();
+            lockHandle = null;
+        }
+    }
+
+    internal static std.s* ajy(std.s* target, char* data, uint count)
+    {
+        uint capacity = *((uint*)target + 5);
+        if (count > capacity)
+        {
+            uint newCapacity = Math.Max(count | 7u, capacity + (capacity >> 1));
+            char* buffer = allocateChars((std.ag*)target, newCapacity + 1);
+            Buffer.MemoryCopy(data, buffer, (long)count * 2, (long)count * 2);
+            destroyString(target);
+            *(char**)target = buffer;
+            *((uint*)target + 5) = newCapacity;
+        }
+        else
+        {
+            Buffer.MemoryCopy(data, stringData(target), (long)count * 2, (long)count * 2);
+        }
+        setStringSize(target, count);
+        return target;
+    }
+
+    // Frees a wstring's buffer when it is not inline.
+    internal static void destroyString(std.s* text)
+    {
+        uint capacity = *((uint*)text + 5);
+        if (8 <= capacity)
+        {
+            deallocate(*(void**)text, (capacity + 1) * 2);
+        }
+    }
+
+    internal static void apk(string value, std.s* target)
+    {
+        fixed (char* data = value)
+        {
+            ajy(target, data, (uint)value.Length);
+        }
+    }
+
+    internal static void azf(uint slot, std.s* value)
+    {
+        initializeEmptyString((std.s*)slot);
+        copyStringFrom((std.s*)slot, value);
+    }
+
+    internal static void aec(uint slot, std.s* value)
+    {
+        Buffer.MemoryCopy(value, (void*)slot, 24, 24);
+        initializeEmptyString(value);
+    }
+
+    internal static void aer(std.u* vector, uint where, std.s* value)
+    {
+        std.s copy;
+        initializeEmptyString(&copy);
+        copyStringFrom(&copy, value);
+        aes(vector, where, &copy);
+    }
+
+    internal static void aes(std.u* vector, uint where, std.s* value)
+    {
+        uint first = *(uint*)vector;
+        uint last = *((uint*)vector + 1);
+        uint size = (last - first) / 24;
+        if (size == 178956970)
+        {
+            apf();
+        }
+        uint newCapacity = calculateVectorGrowth(vector, size + 1);
+        uint newFirst = (uint)allocateStringArray((std.af*)vector, newCapacity);
+        uint slot = newFirst;
+        for (uint item = first; item != where; item += 24, slot += 24)
+        {
+            aec(slot, (std.s*)item);
+        }
+        aec(slot, value);
+        for (uint item = where; item != last; item += 24)
+        {
+            slot += 24;
+            aec(slot, (std.s*)item);
+        }
+        if (first != 0)
+        {
+            deallocate((void*)first, *((uint*)vector + 2) - first);
+        }
+        *(uint*)vector = newFirst;
+        *((uint*)vector + 1) = slot + 24;
+        *((uint*)vector + 2) = newFirst + newCapacity * 24;
+    }
+
+    internal static void aeg(std.u* vector)
+    {
+        uint first = *(uint*)vector;
+        if (first != 0)
+        {
+            for (uint item = first; item != *((uint*)vector + 1); item += 24)
+            {
+                destroyString((std.s*)item);
+            }
+            deallocate((void*)first, *((uint*)vector + 2) - first);
+            *(uint*)vector = 0u;
+            *((uint*)vector + 1) = 0u;
+            *((uint*)vector + 2) = 0u;
+        }
+    }
+
+    internal static void aml(std.ev* vector)
+    {
+        uint first = *(uint*)vector;
+        if (first != 0)
+        {
+            deallocate((void*)first, *((uint*)vector + 2) - first);
+            *(uint*)vector = 0u;
+            *((uint*)vector + 1) = 0u;
+            *((uint*)vector + 2) = 0u;
+        }
+    }
+
+    internal static void apf()
+    {
+        fixed (byte* message = Encoding.ASCII.GetBytes("vector too long\0"))
+        {
+            raiseError((sbyte*)message);
+        }
+    }
+
+    // The string buffer's allocated storage (state +60: bit 1 allocated, as convertOpenMode's bits) is freed
+    // and its get and put areas cleared; the end of the stored text is kept at +56.
+    internal static void all(std.ci* buffer)
+    {
+        if ((*((int*)buffer + 15) & 1) != 0)
+        {
+            sbyte* first = getBufferBase((std.y*)buffer);
+            deallocate(first, (uint)(*((uint*)buffer + 14) - (uint)first));
+        }
+        setGetArea((std.y*)buffer, null, null, null);
+        setPutArea((std.y*)buffer, null, null);
+        *((int*)buffer + 14) = 0;
+        *((int*)buffer + 15) &= -2;
+    }
+
+    internal static void alq(std.ci* buffer, sbyte* data, uint size, int state)
+    {
+        *((int*)buffer + 14) = 0;
+        *((int*)buffer + 15) = state;
+        if (size != 0 && (state & 6) != 6)
+        {
+            sbyte* first = (sbyte*)@new(size);
+            Buffer.MemoryCopy(data, first, size, size);
+            *((uint*)buffer + 14) = (uint)(first + size);
+            if ((state & 4) == 0)
+            {
+                setGetArea((std.y*)buffer, first, first, first + size);
+            }
+            if ((state & 2) == 0)
+            {
+                setPutArea((std.y*)buffer, first, ((state & 0x18) != 0) ? (first + size) : first, first + size);
+                if ((state & 4) != 0)
+                {
+                    setGetArea((std.y*)buffer, first, null, first);
+                }
+            }
+            *((int*)buffer + 15) |= 1;
+        }
+    }
+
+    // The string stream's own part: its string buffer, 80 bytes before the stream base it is given.
+    internal static void ale(std.ch* streamBase)
+    {
+        std.ci* buffer = (std.ci*)((byte*)streamBase - 80);
+        all(buffer);
+        destroyStreamBuffer((std.y*)buffer);
+    }
+}
