@@ -120,35 +120,25 @@ internal unsafe partial class Module1
     [System.Security.SecurityCritical]
     internal static void _exit_callback()
     {
-        fixed (uint* size = &adc)
-        fixed (void*** end = &adg)
-        fixed (void*** begin = &adb)
-        {
-            callExitList(size, end, begin);
-        }
+        callExitList(ref adc, ref adg, ref adb);
     }
 
     [System.Security.SecurityCritical]
     internal static void _app_exit_callback()
     {
-        fixed (uint* size = &__exit_list_size_app_domain)
-        fixed (void*** end = &__onexitend_app_domain)
-        fixed (void*** begin = &__onexitbegin_app_domain)
-        {
-            callExitList(size, end, begin);
-        }
+        callExitList(ref __exit_list_size_app_domain, ref __onexitend_app_domain, ref __onexitbegin_app_domain);
     }
 
     // Calls the list's functions, last registered first, then frees the list and clears it.
     [System.Security.SecurityCritical]
-    internal static void callExitList(uint* __pexit_list_size, void*** __ponexitend_e, void*** __ponexitbegin_e)
+    internal static void callExitList(ref uint exitListSize, ref void** onExitEnd, ref void** onExitBegin)
     {
-        if (*__pexit_list_size == 0)
+        if (exitListSize == 0)
         {
             return;
         }
-        void** begin = (void**)DecodePointer(*__ponexitbegin_e);
-        void** end = (void**)DecodePointer(*__ponexitend_e);
+        void** begin = (void**)DecodePointer(onExitBegin);
+        void** end = (void**)DecodePointer(onExitEnd);
         try
         {
             while (--end >= begin)
@@ -164,9 +154,9 @@ internal unsafe partial class Module1
         finally
         {
             Marshal.FreeHGlobal(new IntPtr(begin));
-            *__ponexitbegin_e = null;
-            *__ponexitend_e = null;
-            *__pexit_list_size = 0;
+            onExitBegin = null;
+            onExitEnd = null;
+            exitListSize = 0;
             uninitializeLock();
         }
     }
