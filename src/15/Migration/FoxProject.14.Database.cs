@@ -56,8 +56,9 @@ internal unsafe partial class Module1
         mFoX.DatabaseBase* database = *(mFoX.DatabaseBase**)((byte*)wrapper + 8);
         try
         {
-            getDatabaseConnection(database).ConnectionString = getHandleString((ew*)((byte*)database + 4));
-            getDatabaseConnection(database).Open();
+            DbConnection connection = getDatabaseConnection(database);
+            connection.ConnectionString = getHandleString((ew*)((byte*)database + 4));
+            connection.Open();
             return true;
         }
         catch (Exception ex)

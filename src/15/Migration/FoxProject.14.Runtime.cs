@@ -290,18 +290,11 @@ internal unsafe partial class Module1
 
     internal static void aeg(std.u* vector)
     {
-        uint first = *(uint*)vector;
-        if (first != 0)
+        for (uint item = *(uint*)vector; item != *((uint*)vector + 1); item += 24)
         {
-            for (uint item = first; item != *((uint*)vector + 1); item += 24)
-            {
-                destroyString((std.s*)item);
-            }
-            deallocate((void*)first, *((uint*)vector + 2) - first);
-            *(uint*)vector = 0u;
-            *((uint*)vector + 1) = 0u;
-            *((uint*)vector + 2) = 0u;
+            destroyString((std.s*)item);
         }
+        aml((std.ev*)vector);
     }
 
     internal static void aml(std.ev* vector)
