@@ -2,14 +2,15 @@ using System;
 using System.Runtime.InteropServices;
 
 // Plays the module's native caller: FoxProject.14.Example <configuration-set folder> <set name> <ODBC connection string>
-// loads the set, sets a value and saves it, then initializes, asks and closes an ODBC FoX connection.
+// [<query with ? placeholders> [<parameter value>...]] loads the set, sets a value and saves it, then initializes, asks
+// and closes an ODBC FoX connection; given a query, it runs it through a table wrapper over that connection.
 internal static unsafe class Program
 {
     private static int Main(string[] args)
     {
-        if (args.Length != 3)
+        if (args.Length < 3)
         {
-            Console.Error.WriteLine("usage: FoxProject.14.Example <configuration-set folder> <set name> <ODBC connection string>");
+            Console.Error.WriteLine("usage: FoxProject.14.Example <configuration-set folder> <set name> <ODBC connection string> [<query> [<parameter value>...]]");
             return 2;
         }
         std.s* folder = newString(args[0]);
@@ -22,11 +23,7 @@ internal static unsafe class Program
         Module1.adapterSave(adapter);
         Console.WriteLine("saved " + System.IO.Path.Combine(args[0], args[1] + ".xml"));
 
-        FoX.Connection* connection = (FoX.Connection*)Marshal.AllocHGlobal(80);
-        for (int offset = 0; offset < 80; offset++)
-        {
-            ((byte*)connection)[offset] = 0;
-        }
+        FoX.Connection* connection = (FoX.Connection*)zeroed(80);
         Module1.initializeEmptyString((std.s*)((byte*)connection + 16));
         Module1.initializeEmptyString((std.s*)((byte*)connection + 40));
         Module1.apk("Example", (std.s*)((byte*)connection + 16));
@@ -39,6 +36,10 @@ internal static unsafe class Program
         if (Module1.isDatabaseOpen(database))
         {
             Console.WriteLine("SQL family: " + Module1.getOdbcSqlFamily((mFoX.DatabaseODBC*)database));
+            if (args.Length > 3)
+            {
+                runQuery(database, args);
+            }
         }
         Console.WriteLine("error: " + Module1.toManagedString((std.s*)((byte*)database + 12)));
         Module1.closeConnection(connection);
@@ -47,11 +48,65 @@ internal static unsafe class Program
         return 0;
     }
 
-    private static std.s* newString(string value)
+    // Runs the query args[3], its parameters p1, p2, ... the values after it as text, through a table wrapper over the
+    // database (the table's database at +4, the wrapper's table at +8), and prints each row of the record set as name=value pairs.
+    private static void runQuery(mFoX.DatabaseBase* database, string[] args)
     {
-        std.s* text = (std.s*)Marshal.AllocHGlobal(24);
+        string text = args[3];
+        int count = args.Length - 4;
+        mFoX.DatabaseTableBase* table = (mFoX.DatabaseTableBase*)zeroed(56);
+        *(mFoX.DatabaseBase**)((byte*)table + 4) = database;
+        mFoX.DatabaseTableWrapper* wrapper = (mFoX.DatabaseTableWrapper*)zeroed(16);
+        *(mFoX.DatabaseTableBase**)((byte*)wrapper + 8) = table;
+
+        // the native half's query: text +0, select +24, parameter count +28, parameters +32
+        // (56 bytes each: name +0, value +24, field type +48)
+        byte* query = (byte*)zeroed(40);
+        byte* parameters = (byte*)zeroed(56 * count);
+        bool select = text.TrimStart().StartsWith("SELECT", StringComparison.OrdinalIgnoreCase);
+        newString(text, query);
+        *(int*)(query + 24) = select ? 1 : 0;
+        *(int*)(query + 28) = count;
+        *(byte**)(query + 32) = parameters;
+        for (int index = 0; index < count; index++)
+        {
+            newString("p" + (index + 1), parameters + 56 * index);
+            newString(args[4 + index], parameters + 56 * index + 24);
+            *(FoX.SQLTableField.eSQLFieldType*)(parameters + 56 * index + 48) = FoX.SQLTableField.eSQLFieldType.eSQLString;
+        }
+
+        // the record set: row count +0, rows +8; a row: column count +0, columns +8; a column: name +0, value +24
+        byte* recordSet = (byte*)zeroed(16);
+        Module1.executeTableQuery(wrapper, (FoX.SQLQuery*)query, (FoX.SQLRecordSet*)recordSet);
+        Console.WriteLine(select ? "rows: " + *(int*)recordSet : "query ran");
+        for (int row = 0; row < *(int*)recordSet; row++)
+        {
+            byte* columns = (*(byte***)(recordSet + 8))[row];
+            string[] pairs = new string[*(int*)columns];
+            for (int column = 0; column < pairs.Length; column++)
+            {
+                byte* item = (*(byte***)(columns + 8))[column];
+                pairs[column] = Module1.toManagedString((std.s*)item) + "=" + Module1.toManagedString((std.s*)(item + 24));
+            }
+            Console.WriteLine(string.Join(" ", pairs));
+        }
+    }
+
+    private static std.s* newString(string value, void* place = null)
+    {
+        std.s* text = (std.s*)(place != null ? place : zeroed(24));
         Module1.initializeEmptyString(text);
         Module1.apk(value, text);
         return text;
+    }
+
+    private static void* zeroed(int size)
+    {
+        byte* memory = (byte*)Marshal.AllocHGlobal(size);
+        for (int offset = 0; offset < size; offset++)
+        {
+            memory[offset] = 0;
+        }
+        return memory;
     }
 }

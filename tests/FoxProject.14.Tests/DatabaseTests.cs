@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Data.Odbc;
 using Xunit;
@@ -93,8 +94,13 @@ public unsafe class DatabaseTests
     }
 
     [Fact]
-    public void TableWrapperChecksClosesAndTakesAConnectionString()
+    public void TableWrapperRunsQueriesChecksClosesAndTakesAConnectionString()
     {
+        using (OdbcConnection odbc = new OdbcConnection(Native.OdbcConnectionString))
+        {
+            odbc.Open();
+            new OdbcCommand("DROP TABLE IF EXISTS fox_batches; CREATE TABLE fox_batches (pages int, received date); INSERT INTO fox_batches VALUES (3, '2026-11-30')", odbc).ExecuteNonQuery();
+        }
         FoX.Connection* connection = Native.Connection(FoX.eConnectionType.eODBC, Native.OdbcConnectionString);
         Assert.True(Module1.initializeConnection(connection));
         mFoX.DatabaseTableBase* table = (mFoX.DatabaseTableBase*)Native.Zeroed(56);
@@ -103,6 +109,14 @@ public unsafe class DatabaseTests
         *(mFoX.DatabaseTableBase**)((byte*)wrapper + 8) = table;
         Assert.True(Module1.checkTableWrapper(wrapper));
         Assert.True(Module1.isTableWrapperOpen(wrapper));
+
+        FoX.SQLRecordSet* result = (FoX.SQLRecordSet*)Native.Zeroed(16);
+        Module1.executeTableQuery(wrapper, Native.Query("INSERT INTO fox_batches VALUES (?, ?)", false,
+            ("pages", "12", FoX.SQLTableField.eSQLFieldType.eSQLInt), ("received", "2026-12-01", FoX.SQLTableField.eSQLFieldType.eSQLDateTime)), result);
+        Assert.Empty(Native.Rows(result));
+        Module1.executeTableQuery(wrapper, Native.Query("SELECT pages, received FROM fox_batches WHERE pages > ? ORDER BY pages", true,
+            ("pages", "2", FoX.SQLTableField.eSQLFieldType.eSQLInt)), result);
+        Assert.Equal(new[] { "pages=3 received=" + new DateTime(2026, 11, 30), "pages=12 received=" + new DateTime(2026, 12, 1) }, Native.Rows(result));
 
         *((int*)table + 10) = 1;
         Module1.closeTableWrapper(wrapper);

@@ -15,6 +15,48 @@ internal static unsafe class Native
         return text;
     }
 
+    // The native half's query (stand-in layout): text +0, select +24, parameter count +28, parameters +32
+    // (56 bytes each: name +0, value +24, field type +48).
+    internal static FoX.SQLQuery* Query(string text, bool select, params (string name, string value, FoX.SQLTableField.eSQLFieldType type)[] parameters)
+    {
+        byte* query = (byte*)Zeroed(40);
+        byte* items = (byte*)Zeroed(56 * parameters.Length);
+        Module1.initializeEmptyString((std.s*)query);
+        Module1.apk(text, (std.s*)query);
+        *(int*)(query + 24) = select ? 1 : 0;
+        *(int*)(query + 28) = parameters.Length;
+        *(byte**)(query + 32) = items;
+        foreach (var parameter in parameters)
+        {
+            Module1.initializeEmptyString((std.s*)items);
+            Module1.apk(parameter.name, (std.s*)items);
+            Module1.initializeEmptyString((std.s*)(items + 24));
+            Module1.apk(parameter.value, (std.s*)(items + 24));
+            *(FoX.SQLTableField.eSQLFieldType*)(items + 48) = parameter.type;
+            items += 56;
+        }
+        return (FoX.SQLQuery*)query;
+    }
+
+    // The record set's rows as "name=value ..." (row count +0, rows +8; a row: column count +0, columns +8;
+    // a column: name +0, value +24).
+    internal static string[] Rows(FoX.SQLRecordSet* recordSet)
+    {
+        string[] rows = new string[*(int*)recordSet];
+        for (int row = 0; row < rows.Length; row++)
+        {
+            byte* columns = (*(byte***)((byte*)recordSet + 8))[row];
+            string[] pairs = new string[*(int*)columns];
+            for (int column = 0; column < pairs.Length; column++)
+            {
+                byte* item = (*(byte***)(columns + 8))[column];
+                pairs[column] = Module1.toManagedString((std.s*)item) + "=" + Module1.toManagedString((std.s*)(item + 24));
+            }
+            rows[row] = string.Join(" ", pairs);
+        }
+        return rows;
+    }
+
     internal static FoX.Connection* Connection(FoX.eConnectionType type, string connectionString)
     {
         FoX.Connection* connection = (FoX.Connection*)Zeroed(80);

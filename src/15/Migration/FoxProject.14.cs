@@ -629,6 +629,7 @@ internal unsafe partial class Module1
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void setQueryText(FoX.SQLQuery* query, std.s* text);
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern std.s* getQueryText(FoX.SQLQuery* query, std.s* result);
@@ -637,6 +638,7 @@ internal unsafe partial class Module1
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern std.s* getQueryTableName(FoX.SQLQuery* query, std.s* result);
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern int getParameterCount(FoX.SQLQuery* query);
@@ -645,6 +647,7 @@ internal unsafe partial class Module1
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern int getColumnCount(FoX.SQLQuery* query);
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern std.s* getParameterName(FoX.SQLQuery* query, std.s* result, uint index);
@@ -673,35 +676,43 @@ internal unsafe partial class Module1
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern std.s* getConditionValue(FoX.SQLQuery* query, std.s* result, uint index);
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern std.s* getParameterValue(FoX.SQLQuery* query, std.s* result, uint index);
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static extern bool isSelectQuery(FoX.SQLQuery* query);
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void addRow(FoX.SQLRecordSet* recordSet, FoX.SQLRow* row);
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern FoX.SQLRow* createRow();
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void addColumn(FoX.SQLRow* row, FoX.SQLColumn* column);
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern FoX.SQLColumn* createColumn();
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void setColumnData(FoX.SQLColumn* column, std.s* name, std.s* value);
 
+    [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern FoX.SQLTableField.eSQLFieldType getParameterType(FoX.SQLQuery* query, uint index);
