@@ -24,10 +24,8 @@ internal static unsafe class Program
         Console.WriteLine("saved " + System.IO.Path.Combine(args[0], args[1] + ".xml"));
 
         FoX.Connection* connection = (FoX.Connection*)zeroed(80);
-        Module1.initializeEmptyString((std.s*)((byte*)connection + 16));
-        Module1.initializeEmptyString((std.s*)((byte*)connection + 40));
-        Module1.apk("Example", (std.s*)((byte*)connection + 16));
-        Module1.apk(args[2], (std.s*)((byte*)connection + 40));
+        newString("Example", (byte*)connection + 16);
+        newString(args[2], (byte*)connection + 40);
         *(FoX.eConnectionType*)((byte*)connection + 64) = FoX.eConnectionType.eODBC;
         Module1.initializeConnection(connection);
         mFoX.DatabaseBase* database = *(mFoX.DatabaseBase**)((byte*)Module1.getDatabaseWrapper(connection) + 8);

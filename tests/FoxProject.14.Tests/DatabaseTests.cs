@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.Odbc;
 using Xunit;
 
 public unsafe class DatabaseTests
@@ -63,11 +62,7 @@ public unsafe class DatabaseTests
     [Fact]
     public void OracleKindFindsAndReadsATable()
     {
-        using (OdbcConnection odbc = new OdbcConnection(Native.OdbcConnectionString))
-        {
-            odbc.Open();
-            new OdbcCommand("DROP TABLE IF EXISTS fox_documents; CREATE TABLE fox_documents (name varchar(40)); INSERT INTO fox_documents VALUES ('invoice'), ('order')", odbc).ExecuteNonQuery();
-        }
+        Native.Execute("DROP TABLE IF EXISTS fox_documents; CREATE TABLE fox_documents (name varchar(40)); INSERT INTO fox_documents VALUES ('invoice'), ('order')");
         FoX.Connection* connection = Native.Connection(FoX.eConnectionType.eORA, Native.OdbcConnectionString);
         Assert.True(Module1.initializeConnection(connection));
         mFoX.DatabaseORA* database = (mFoX.DatabaseORA*)Native.Database(connection);
@@ -96,11 +91,7 @@ public unsafe class DatabaseTests
     [Fact]
     public void TableWrapperRunsQueriesChecksClosesAndTakesAConnectionString()
     {
-        using (OdbcConnection odbc = new OdbcConnection(Native.OdbcConnectionString))
-        {
-            odbc.Open();
-            new OdbcCommand("DROP TABLE IF EXISTS fox_batches; CREATE TABLE fox_batches (pages int, received date); INSERT INTO fox_batches VALUES (3, '2026-11-30')", odbc).ExecuteNonQuery();
-        }
+        Native.Execute("DROP TABLE IF EXISTS fox_batches; CREATE TABLE fox_batches (pages int, received date); INSERT INTO fox_batches VALUES (3, '2026-11-30')");
         FoX.Connection* connection = Native.Connection(FoX.eConnectionType.eODBC, Native.OdbcConnectionString);
         Assert.True(Module1.initializeConnection(connection));
         mFoX.DatabaseTableBase* table = (mFoX.DatabaseTableBase*)Native.Zeroed(56);

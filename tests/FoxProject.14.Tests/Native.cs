@@ -1,4 +1,5 @@
 using System;
+using System.Data.Odbc;
 using System.Runtime.InteropServices;
 
 // Native objects as the module's native half hands them over, and the test database's ODBC connection string.
@@ -7,9 +8,10 @@ internal static unsafe class Native
     internal static readonly string OdbcConnectionString = Environment.GetEnvironmentVariable("FOXPROJECT_ODBC")
         ?? "Driver={PostgreSQL Unicode};Server=localhost;Port=5432;Database=foxproject;Uid=foxproject;Pwd=foxproject;";
 
-    internal static std.s* String(string value)
+    // A std::wstring holding value, made in place or, with no place, in new memory.
+    internal static std.s* String(string value, void* place = null)
     {
-        std.s* text = (std.s*)Zeroed(24);
+        std.s* text = (std.s*)(place != null ? place : Zeroed(24));
         Module1.initializeEmptyString(text);
         Module1.apk(value, text);
         return text;
@@ -21,17 +23,14 @@ internal static unsafe class Native
     {
         byte* query = (byte*)Zeroed(40);
         byte* items = (byte*)Zeroed(56 * parameters.Length);
-        Module1.initializeEmptyString((std.s*)query);
-        Module1.apk(text, (std.s*)query);
+        String(text, query);
         *(int*)(query + 24) = select ? 1 : 0;
         *(int*)(query + 28) = parameters.Length;
         *(byte**)(query + 32) = items;
         foreach (var parameter in parameters)
         {
-            Module1.initializeEmptyString((std.s*)items);
-            Module1.apk(parameter.name, (std.s*)items);
-            Module1.initializeEmptyString((std.s*)(items + 24));
-            Module1.apk(parameter.value, (std.s*)(items + 24));
+            String(parameter.name, items);
+            String(parameter.value, items + 24);
             *(FoX.SQLTableField.eSQLFieldType*)(items + 48) = parameter.type;
             items += 56;
         }
@@ -60,12 +59,20 @@ internal static unsafe class Native
     internal static FoX.Connection* Connection(FoX.eConnectionType type, string connectionString)
     {
         FoX.Connection* connection = (FoX.Connection*)Zeroed(80);
-        Module1.initializeEmptyString((std.s*)((byte*)connection + 16));
-        Module1.initializeEmptyString((std.s*)((byte*)connection + 40));
-        Module1.apk(type.ToString(), (std.s*)((byte*)connection + 16));
-        Module1.apk(connectionString, (std.s*)((byte*)connection + 40));
+        String(type.ToString(), (byte*)connection + 16);
+        String(connectionString, (byte*)connection + 40);
         *(FoX.eConnectionType*)((byte*)connection + 64) = type;
         return connection;
+    }
+
+    // Runs SQL on the test database directly, to set up its tables.
+    internal static void Execute(string sql)
+    {
+        using (OdbcConnection odbc = new OdbcConnection(OdbcConnectionString))
+        {
+            odbc.Open();
+            new OdbcCommand(sql, odbc).ExecuteNonQuery();
+        }
     }
 
     internal static mFoX.DatabaseBase* Database(FoX.Connection* connection)
