@@ -17,7 +17,7 @@ public unsafe class ConfigurationSetTests
         Module1.apk("Invoices", (std.s*)((byte*)adapter + 4));
         std.s* group = Native.String("Fields");
 
-        Module1.managedLoad(Module1.managedCreate(), Native.String(folder), Native.String("Invoices"));
+        WeakReference manager = load(folder);
         Module1.adapterSetSettingValue(adapter, group, Native.String("Total"), Native.String("Width"), 2, Native.String("10"));
         Module1.adapterSetSettingValue(adapter, group, Native.String("Total"), Native.String("Width"), Native.String("5"));
         Module1.adapterSetSettingDefault(adapter, group, Native.String("Total"), Native.String("Height"), 2, Native.String("7"));
@@ -28,6 +28,9 @@ public unsafe class ConfigurationSetTests
         Module1.adapterSave(adapter);
         Module1.adapterClose(adapter);
         Assert.Equal("", Module1.toManagedString((std.s*)((byte*)adapter + 4)));
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.False(manager.IsAlive);
 
         Module1.managedLoad(Module1.managedCreate(), Native.String(folder), Native.String("Invoices"));
         Module1.adapterSetSettingValue(adapter, group, Native.String("Amount"), Native.String("Format"), Native.String("0.00"));
@@ -44,6 +47,18 @@ public unsafe class ConfigurationSetTests
         Assert.Equal("0.00", setting(0, "Format", "Value"));
         Assert.Equal(new[] { "Amount", "Amount" }, fields.Elements("Object").Select(item => (string)item.Attribute("Name")));
         Directory.Delete(folder, true);
+    }
+
+    // Loads the set as the native caller does, through a configuration set of its own that it frees after; the manager
+    // is given weakly, so that a handle left behind by another call shows (no inlining: no reference stays in the test's frame).
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private static WeakReference load(string folder)
+    {
+        FoX.ConfigurationSetManaged* configSet = Module1.managedCreate();
+        Module1.managedLoad(configSet, Native.String(folder), Native.String("Invoices"));
+        WeakReference manager = new WeakReference(Module1.getRuntimeManager((bn*)configSet));
+        Module1.managedDestroy(configSet);
+        return manager;
     }
 
     [Fact]

@@ -30,6 +30,7 @@ public class FieldTypeTests
         Assert.Equal(true, Module1.convertFieldValue("true", FieldType.eSQLBoolean));
         Assert.Throws<FormatException>(() => Module1.convertFieldValue("yes", FieldType.eSQLBoolean));
         Assert.Equal(42, Module1.convertFieldValue("42", FieldType.eSQLInt));
+        Assert.Equal(9000000000L, Module1.convertFieldValue("9000000000", FieldType.eSQLLong));
         Assert.Equal(new DateTime(2026, 12, 10), Module1.convertFieldValue("2026-12-10", FieldType.eSQLDateTime));
         Assert.Equal("42", Module1.convertFieldValue("42", FieldType.NOTDEF));
     }

@@ -129,7 +129,7 @@ internal unsafe partial class Module1
     internal static void aoz(mFoX.DatabaseTableBase* table, FoX.SQLQuery* query, FoX.SQLRecordSet* result)
     {
         mFoX.DatabaseBase* database = *(mFoX.DatabaseBase**)((byte*)table + 4);
-        DbCommand command = getDatabaseConnection(database).CreateCommand();
+        using DbCommand command = getDatabaseConnection(database).CreateCommand();
         std.s text;
         command.CommandText = toManagedString(getQueryText(query, &text));
         destroyString(&text);

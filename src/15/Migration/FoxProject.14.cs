@@ -1159,7 +1159,10 @@ internal unsafe partial class Module1
 
     internal static void adapterSave(FoX.ConfigurationSetAdapter* adapter)
     {
-        managedSave(managedCreate());
+        FoX.ConfigurationSetManaged* configSet = managedCreate();
+        managedSave(configSet);
+        managedDestroy(configSet);
+        delete(configSet, 4u);
     }
 
     internal static void adapterClose(FoX.ConfigurationSetAdapter* adapter)
@@ -1170,42 +1173,66 @@ internal unsafe partial class Module1
 
     internal static void adapterDeleteObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* objectName, int index)
     {
-        managedDeleteObject(managedCreate(), groupName, objectName, index);
+        FoX.ConfigurationSetManaged* configSet = managedCreate();
+        managedDeleteObject(configSet, groupName, objectName, index);
+        managedDestroy(configSet);
+        delete(configSet, 4u);
     }
 
     internal static void adapterDeleteObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* objectName)
     {
-        managedDeleteObject(managedCreate(), groupName, objectName, 0);
+        FoX.ConfigurationSetManaged* configSet = managedCreate();
+        managedDeleteObject(configSet, groupName, objectName, 0);
+        managedDestroy(configSet);
+        delete(configSet, 4u);
     }
 
     internal static void adapterRenameObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* oldName, std.s* newName)
     {
-        managedRenameObject(managedCreate(), groupName, oldName, newName);
+        FoX.ConfigurationSetManaged* configSet = managedCreate();
+        managedRenameObject(configSet, groupName, oldName, newName);
+        managedDestroy(configSet);
+        delete(configSet, 4u);
     }
 
     internal static void adapterRenameProperty(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* oldName, std.s* newName)
     {
-        managedRenameProperty(managedCreate(), groupName, oldName, newName);
+        FoX.ConfigurationSetManaged* configSet = managedCreate();
+        managedRenameProperty(configSet, groupName, oldName, newName);
+        managedDestroy(configSet);
+        delete(configSet, 4u);
     }
 
     internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* newValue)
     {
-        managedSetSettingValue(managedCreate(), settingGroup, objectName, propertyName, index, newValue);
+        FoX.ConfigurationSetManaged* configSet = managedCreate();
+        managedSetSettingValue(configSet, settingGroup, objectName, propertyName, index, newValue);
+        managedDestroy(configSet);
+        delete(configSet, 4u);
     }
 
     internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, std.s* newValue)
     {
-        managedSetSettingValue(managedCreate(), settingGroup, objectName, propertyName, 0, newValue);
+        FoX.ConfigurationSetManaged* configSet = managedCreate();
+        managedSetSettingValue(configSet, settingGroup, objectName, propertyName, 0, newValue);
+        managedDestroy(configSet);
+        delete(configSet, 4u);
     }
 
     internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* defaultValue)
     {
-        managedSetSettingDefault(managedCreate(), settingGroup, objectName, propertyName, index, defaultValue);
+        FoX.ConfigurationSetManaged* configSet = managedCreate();
+        managedSetSettingDefault(configSet, settingGroup, objectName, propertyName, index, defaultValue);
+        managedDestroy(configSet);
+        delete(configSet, 4u);
     }
 
     internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, std.s* defaultValue)
     {
-        managedSetSettingDefault(managedCreate(), settingGroup, objectName, propertyName, 0, defaultValue);
+        FoX.ConfigurationSetManaged* configSet = managedCreate();
+        managedSetSettingDefault(configSet, settingGroup, objectName, propertyName, 0, defaultValue);
+        managedDestroy(configSet);
+        delete(configSet, 4u);
     }
 
     internal static std.s* copyStringFrom(std.s* target, std.s* _Right)
@@ -1789,6 +1816,7 @@ internal unsafe partial class Module1
             FoX.SQLTableField.eSQLFieldType.eSQLByte => Convert.ToByte(value), 
             FoX.SQLTableField.eSQLFieldType.eSQLInt => Convert.ToInt32(value), 
             FoX.SQLTableField.eSQLFieldType.eSQLShort => Convert.ToInt16(value), 
+            FoX.SQLTableField.eSQLFieldType.eSQLLong => Convert.ToInt64(value), 
             FoX.SQLTableField.eSQLFieldType.eSQLFloat => Convert.ToSingle(value), 
             FoX.SQLTableField.eSQLFieldType.eSQLDouble => Convert.ToDouble(value), 
             FoX.SQLTableField.eSQLFieldType.eSQLDecimal => Convert.ToDecimal(value), 
