@@ -57,7 +57,7 @@ public unsafe class ConfigurationSetTests
         FoX.ConfigurationSetManaged* configSet = Module1.managedCreate();
         Module1.managedLoad(configSet, Native.String(folder), Native.String("Invoices"));
         WeakReference manager = new WeakReference(Module1.getRuntimeManager((bn*)configSet));
-        Module1.managedDestroy(configSet);
+        Module1.managedDelete(configSet);
         return manager;
     }
 

@@ -1049,6 +1049,13 @@ internal unsafe partial class Module1
         return configSet;
     }
 
+    // Frees a configuration set made by managedCreate: its handle and its native block.
+    internal static void managedDelete(FoX.ConfigurationSetManaged* configSet)
+    {
+        managedDestroy(configSet);
+        delete(configSet, 4u);
+    }
+
     internal static void managedLoad(FoX.ConfigurationSetManaged* configSet, std.s* configSetPath, std.s* activeConfigSet)
     {
         string text = toManagedString(configSetPath);
@@ -1161,8 +1168,7 @@ internal unsafe partial class Module1
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedSave(configSet);
-        managedDestroy(configSet);
-        delete(configSet, 4u);
+        managedDelete(configSet);
     }
 
     internal static void adapterClose(FoX.ConfigurationSetAdapter* adapter)
@@ -1175,64 +1181,56 @@ internal unsafe partial class Module1
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedDeleteObject(configSet, groupName, objectName, index);
-        managedDestroy(configSet);
-        delete(configSet, 4u);
+        managedDelete(configSet);
     }
 
     internal static void adapterDeleteObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* objectName)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedDeleteObject(configSet, groupName, objectName, 0);
-        managedDestroy(configSet);
-        delete(configSet, 4u);
+        managedDelete(configSet);
     }
 
     internal static void adapterRenameObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* oldName, std.s* newName)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedRenameObject(configSet, groupName, oldName, newName);
-        managedDestroy(configSet);
-        delete(configSet, 4u);
+        managedDelete(configSet);
     }
 
     internal static void adapterRenameProperty(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* oldName, std.s* newName)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedRenameProperty(configSet, groupName, oldName, newName);
-        managedDestroy(configSet);
-        delete(configSet, 4u);
+        managedDelete(configSet);
     }
 
     internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* newValue)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedSetSettingValue(configSet, settingGroup, objectName, propertyName, index, newValue);
-        managedDestroy(configSet);
-        delete(configSet, 4u);
+        managedDelete(configSet);
     }
 
     internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, std.s* newValue)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedSetSettingValue(configSet, settingGroup, objectName, propertyName, 0, newValue);
-        managedDestroy(configSet);
-        delete(configSet, 4u);
+        managedDelete(configSet);
     }
 
     internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* defaultValue)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedSetSettingDefault(configSet, settingGroup, objectName, propertyName, index, defaultValue);
-        managedDestroy(configSet);
-        delete(configSet, 4u);
+        managedDelete(configSet);
     }
 
     internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, std.s* defaultValue)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedSetSettingDefault(configSet, settingGroup, objectName, propertyName, 0, defaultValue);
-        managedDestroy(configSet);
-        delete(configSet, 4u);
+        managedDelete(configSet);
     }
 
     internal static std.s* copyStringFrom(std.s* target, std.s* _Right)
