@@ -94,7 +94,7 @@ internal static unsafe class Program
     {
         std.s* text = (std.s*)(place != null ? place : zeroed(24));
         Module1.initializeEmptyString(text);
-        Module1.apk(value, text);
+        Module1.toNativeString(value, text);
         return text;
     }
 

@@ -9,7 +9,7 @@ using Oracle.ManagedDataAccess.Client;
 // The databases of a FoX connection (SQL Server, ODBC, Oracle) and their tables.
 internal unsafe partial class Module1
 {
-    internal static mFoX.DatabaseSQL* anc(mFoX.DatabaseSQL* database)
+    internal static mFoX.DatabaseSQL* constructSqlDatabase(mFoX.DatabaseSQL* database)
     {
         allocStringHandle((ew*)((byte*)database + 4));
         initializeEmptyString((std.s*)((byte*)database + 12));
@@ -17,7 +17,7 @@ internal unsafe partial class Module1
         return database;
     }
 
-    internal static mFoX.DatabaseODBC* anh(mFoX.DatabaseODBC* database)
+    internal static mFoX.DatabaseODBC* constructOdbcDatabase(mFoX.DatabaseODBC* database)
     {
         allocStringHandle((ew*)((byte*)database + 4));
         initializeEmptyString((std.s*)((byte*)database + 12));
@@ -25,7 +25,7 @@ internal unsafe partial class Module1
         return database;
     }
 
-    internal static mFoX.DatabaseORA* ank(mFoX.DatabaseORA* database)
+    internal static mFoX.DatabaseORA* constructOracleDatabase(mFoX.DatabaseORA* database)
     {
         allocStringHandle((ew*)((byte*)database + 4));
         initializeEmptyString((std.s*)((byte*)database + 12));
@@ -33,7 +33,7 @@ internal unsafe partial class Module1
         return database;
     }
 
-    internal static void aku(FoX.Connection* connection)
+    internal static void ensureDatabaseWrapper(FoX.Connection* connection)
     {
         if (*(mFoX.DatabaseWrapper**)((byte*)connection + 72) == null)
         {
@@ -51,7 +51,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool amd(mFoX.DatabaseWrapper* wrapper)
+    internal static bool openWrapperConnection(mFoX.DatabaseWrapper* wrapper)
     {
         mFoX.DatabaseBase* database = *(mFoX.DatabaseBase**)((byte*)wrapper + 8);
         try
@@ -66,17 +66,17 @@ internal unsafe partial class Module1
             string kind = new string[] { "DatabaseSQL", "DatabaseODBC", "DatabaseORA" }[*((int*)database + 2)];
             if (ex.InnerException != null)
             {
-                apk(ex.Message + " [" + kind + "::OpenConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [" + kind + "::OpenConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
             }
             else
             {
-                apk(ex.Message + " [" + kind + "::OpenConnection]", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [" + kind + "::OpenConnection]", (std.s*)((byte*)database + 12));
             }
             return false;
         }
     }
 
-    internal static void amh(void* wrapper)
+    internal static void closeWrapperConnection(void* wrapper)
     {
         closeDatabaseConnection(*(mFoX.DatabaseBase**)((byte*)wrapper + 8));
     }
@@ -98,35 +98,35 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool anq(std.s* errorMessage)
+    internal static bool getLastSystemError(std.s* errorMessage)
     {
         int error = Marshal.GetLastWin32Error();
         if (error == 0)
         {
             return false;
         }
-        apk(new System.ComponentModel.Win32Exception(error).Message, errorMessage);
+        toNativeString(new System.ComponentModel.Win32Exception(error).Message, errorMessage);
         return true;
     }
 
-    internal static void aow(mFoX.DatabaseTableBase* table)
+    internal static void closeTable(mFoX.DatabaseTableBase* table)
     {
         *((int*)table + 10) = 0;
         closeDatabaseConnection(*(mFoX.DatabaseBase**)((byte*)table + 4));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool apa(mFoX.DatabaseTableBase* table)
+    internal static bool checkTable(mFoX.DatabaseTableBase* table)
     {
         return isDatabaseOpen(*(mFoX.DatabaseBase**)((byte*)table + 4));
     }
 
-    internal static void apc(mFoX.DatabaseTableBase* table, std.s* connectionString)
+    internal static void setTableDatabaseConnectionString(mFoX.DatabaseTableBase* table, std.s* connectionString)
     {
         setConnectionString(*(mFoX.DatabaseBase**)((byte*)table + 4), connectionString);
     }
 
-    internal static void aoz(mFoX.DatabaseTableBase* table, FoX.SQLQuery* query, FoX.SQLRecordSet* result)
+    internal static void queryTable(mFoX.DatabaseTableBase* table, FoX.SQLQuery* query, FoX.SQLRecordSet* result)
     {
         mFoX.DatabaseBase* database = *(mFoX.DatabaseBase**)((byte*)table + 4);
         using DbCommand command = getDatabaseConnection(database).CreateCommand();
@@ -171,8 +171,8 @@ internal unsafe partial class Module1
                 for (int column = 0; column < reader.FieldCount; column++)
                 {
                     FoX.SQLColumn* sqlColumn = createColumn();
-                    apk(reader.GetName(column), &name);
-                    apk(reader[column].ToString(), &value);
+                    toNativeString(reader.GetName(column), &name);
+                    toNativeString(reader[column].ToString(), &value);
                     setColumnData(sqlColumn, &name, &value);
                     addColumn(row, sqlColumn);
                 }
@@ -183,7 +183,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void aon(mFoX.DatabaseTableBase* table)
+    internal static void destroyTableBase(mFoX.DatabaseTableBase* table)
     {
         destroyColumnVector((std.ev*)((byte*)table + 44));
     }

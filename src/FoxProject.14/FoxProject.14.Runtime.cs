@@ -53,19 +53,19 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool asn()
+    internal static bool hasPerProcess()
     {
         return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool aso()
+    internal static bool hasNative()
     {
         return false;
     }
 
     [System.Security.SecurityCritical]
-    internal static void atf(b.LanguageSupport* support)
+    internal static void initializeModule(b.LanguageSupport* support)
     {
         defaultDomainFlag = AppDomain.CurrentDomain.IsDefaultAppDomain();
         if (isInitializationRequired())
@@ -91,14 +91,14 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecurityCritical]
-    internal static void asr()
+    internal static void enterDefaultDomain()
     {
         keepAliveCallback(null);
         aci = true;
     }
 
     [System.Security.SecurityCritical]
-    internal static void ati()
+    internal static void uninitializeDefaultDomain()
     {
         if (aci)
         {
@@ -161,13 +161,13 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void ahn()
+    internal static void removeInstancesAtExit()
     {
         managedRemoveInstances();
     }
 
     [System.Security.SecurityCritical]
-    internal static void atq(object value)
+    internal static void storeLockObject(object value)
     {
         ValueType handle = getLockHandle();
         if (handle == null)
@@ -182,14 +182,14 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecurityCritical]
-    internal static object atr()
+    internal static object getLockObject()
     {
         ValueType handle = getLockHandle();
         return (handle == null) ? null : ((GCHandle)handle).Target;
     }
 
     [System.Security.SecurityCritical]
-    internal static void ats()
+    internal static void freeLockHandle()
     {
         ValueType handle = getLockHandle();
         if (handle != null)
@@ -199,7 +199,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static std.s* ajy(std.s* target, char* data, uint count)
+    internal static std.s* assignChars(std.s* target, char* data, uint count)
     {
         uint capacity = *((uint*)target + 5);
         if (count > capacity)
@@ -229,55 +229,55 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void apk(string value, std.s* target)
+    internal static void toNativeString(string value, std.s* target)
     {
         fixed (char* data = value)
         {
-            ajy(target, data, (uint)value.Length);
+            assignChars(target, data, (uint)value.Length);
         }
     }
 
-    internal static void azf(uint slot, std.s* value)
+    internal static void constructStringCopy(uint slot, std.s* value)
     {
         initializeEmptyString((std.s*)slot);
         copyStringFrom((std.s*)slot, value);
     }
 
-    internal static void aec(uint slot, std.s* value)
+    internal static void constructStringMove(uint slot, std.s* value)
     {
         Buffer.MemoryCopy(value, (void*)slot, 24, 24);
         initializeEmptyString(value);
     }
 
-    internal static void aer(std.u* vector, uint where, std.s* value)
+    internal static void reallocateInsertCopy(std.u* vector, uint where, std.s* value)
     {
         std.s copy;
         initializeEmptyString(&copy);
         copyStringFrom(&copy, value);
-        aes(vector, where, &copy);
+        reallocateInsertMove(vector, where, &copy);
     }
 
-    internal static void aes(std.u* vector, uint where, std.s* value)
+    internal static void reallocateInsertMove(std.u* vector, uint where, std.s* value)
     {
         uint first = *(uint*)vector;
         uint last = *((uint*)vector + 1);
         uint size = (last - first) / 24;
         if (size == 178956970)
         {
-            apf();
+            throwVectorTooLong();
         }
         uint newCapacity = calculateVectorGrowth(vector, size + 1);
         uint newFirst = (uint)allocateStringArray((std.af*)vector, newCapacity);
         uint slot = newFirst;
         for (uint item = first; item != where; item += 24, slot += 24)
         {
-            aec(slot, (std.s*)item);
+            constructStringMove(slot, (std.s*)item);
         }
-        aec(slot, value);
+        constructStringMove(slot, value);
         for (uint item = where; item != last; item += 24)
         {
             slot += 24;
-            aec(slot, (std.s*)item);
+            constructStringMove(slot, (std.s*)item);
         }
         if (first != 0)
         {
@@ -288,16 +288,16 @@ internal unsafe partial class Module1
         *((uint*)vector + 2) = newFirst + newCapacity * 24;
     }
 
-    internal static void aeg(std.u* vector)
+    internal static void freeStringVector(std.u* vector)
     {
         for (uint item = *(uint*)vector; item != *((uint*)vector + 1); item += 24)
         {
             destroyString((std.s*)item);
         }
-        aml((std.ev*)vector);
+        freeVectorStorage((std.ev*)vector);
     }
 
-    internal static void aml(std.ev* vector)
+    internal static void freeVectorStorage(std.ev* vector)
     {
         uint first = *(uint*)vector;
         if (first != 0)
@@ -309,7 +309,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void apf()
+    internal static void throwVectorTooLong()
     {
         fixed (byte* message = Encoding.ASCII.GetBytes("vector too long\0"))
         {
@@ -319,7 +319,7 @@ internal unsafe partial class Module1
 
     // The string buffer's allocated storage (state +60: bit 1 allocated, as convertOpenMode's bits) is freed
     // and its get and put areas cleared; the end of the stored text is kept at +56.
-    internal static void all(std.ci* buffer)
+    internal static void tidyStringBuffer(std.ci* buffer)
     {
         if ((*((int*)buffer + 15) & 1) != 0)
         {
@@ -332,7 +332,7 @@ internal unsafe partial class Module1
         *((int*)buffer + 15) &= -2;
     }
 
-    internal static void alq(std.ci* buffer, sbyte* data, uint size, int state)
+    internal static void initializeStringBuffer(std.ci* buffer, sbyte* data, uint size, int state)
     {
         *((int*)buffer + 14) = 0;
         *((int*)buffer + 15) = state;
@@ -358,10 +358,10 @@ internal unsafe partial class Module1
     }
 
     // The string stream's own part: its string buffer, 80 bytes before the stream base it is given.
-    internal static void ale(std.ch* streamBase)
+    internal static void destroyStringStreamBuffer(std.ch* streamBase)
     {
         std.ci* buffer = (std.ci*)((byte*)streamBase - 80);
-        all(buffer);
+        tidyStringBuffer(buffer);
         destroyStreamBuffer((std.y*)buffer);
     }
 }

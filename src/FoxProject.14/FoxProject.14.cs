@@ -819,12 +819,12 @@ internal unsafe partial class Module1
         uint num = *((uint*)vector + 1);
         if (*((uint*)vector + 2) != num)
         {
-            azf(num, value);
+            constructStringCopy(num, value);
             *((uint*)vector + 1) += 24;
         }
         else
         {
-            aer(vector, num, value);
+            reallocateInsertCopy(vector, num, value);
         }
     }
 
@@ -833,18 +833,18 @@ internal unsafe partial class Module1
         uint num = *((uint*)vector + 1);
         if (*((uint*)vector + 2) != num)
         {
-            aec(num, value);
+            constructStringMove(num, value);
             *((uint*)vector + 1) += 24;
         }
         else
         {
-            aes(vector, num, value);
+            reallocateInsertMove(vector, num, value);
         }
     }
 
     internal static void destroyVector(std.u* vector)
     {
-        aeg(vector);
+        freeStringVector(vector);
     }
 
     internal static char* stringData(std.s* text)
@@ -974,7 +974,7 @@ internal unsafe partial class Module1
             {
                 data = *(char**)source;
             }
-            ajy(target, data, *((uint*)source + 4));
+            assignChars(target, data, *((uint*)source + 4));
         }
         return target;
     }
@@ -1161,7 +1161,7 @@ internal unsafe partial class Module1
 
     internal static void registerExitHandler()
     {
-        _atexit_m(&ahn);
+        _atexit_m(&removeInstancesAtExit);
     }
 
     internal static void adapterSave(FoX.ConfigurationSetAdapter* adapter)
@@ -1240,7 +1240,7 @@ internal unsafe partial class Module1
         {
             data = *(char**)_Right;
         }
-        return ajy(target, data, *((uint*)_Right + 4));
+        return assignChars(target, data, *((uint*)_Right + 4));
     }
 
     internal static void setStringSize(std.s* text, uint newSize)
@@ -1257,7 +1257,7 @@ internal unsafe partial class Module1
     internal static void destroyStringStream(std.ch* stream)
     {
         std.ch* streamBase = (std.ch*)((byte*)stream + 104);
-        ale(streamBase);
+        destroyStringStreamBuffer(streamBase);
         destroyStreamBase((std.z*)streamBase);
     }
 
@@ -1278,7 +1278,7 @@ internal unsafe partial class Module1
 
     internal static mFoX.DatabaseWrapper* getDatabaseWrapper(FoX.Connection* connection)
     {
-        aku(connection);
+        ensureDatabaseWrapper(connection);
         return *(mFoX.DatabaseWrapper**)((byte*)connection + 72);
     }
 
@@ -1288,7 +1288,7 @@ internal unsafe partial class Module1
         void* ptr = *(void**)((byte*)connection + 72);
         if (ptr != null)
         {
-            amh(ptr);
+            closeWrapperConnection(ptr);
         }
     }
 
@@ -1298,15 +1298,15 @@ internal unsafe partial class Module1
         void* ptr = *(void**)((byte*)connection + 72);
         if (ptr != null)
         {
-            amh(ptr);
+            closeWrapperConnection(ptr);
         }
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool initializeConnection(FoX.Connection* connection)
     {
-        aku(connection);
-        bool flag = amd(*(mFoX.DatabaseWrapper**)((byte*)connection + 72));
+        ensureDatabaseWrapper(connection);
+        bool flag = openWrapperConnection(*(mFoX.DatabaseWrapper**)((byte*)connection + 72));
         *((FoX.eInitializationState*)connection + 17) = ((!flag) ? FoX.eInitializationState.INITIALIZED_FAILED : FoX.eInitializationState.INITIALIZED_SUCCESS);
         return flag;
     }
@@ -1339,14 +1339,14 @@ internal unsafe partial class Module1
 
     internal static void setStringBuffer(std.ci* buffer, std.p* _Newstr)
     {
-        all(buffer);
+        tidyStringBuffer(buffer);
         uint size = *((uint*)_Newstr + 4);
         sbyte* data = (sbyte*)_Newstr;
         if (16L <= *((uint*)_Newstr + 5))
         {
             data = *(sbyte**)_Newstr;
         }
-        alq(buffer, data, size, *((int*)buffer + 15));
+        initializeStringBuffer(buffer, data, size, *((int*)buffer + 15));
     }
 
     internal static void swapStringBuffers(std.ci* buffer, std.ci* _Right)
@@ -1399,7 +1399,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool getLastError(std.s* errorMessage)
     {
-        return anq(errorMessage);
+        return getLastSystemError(errorMessage);
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -1412,7 +1412,7 @@ internal unsafe partial class Module1
 
     internal static void destroyColumnVector(std.ev* vector)
     {
-        aml(vector);
+        freeVectorStorage(vector);
     }
 
     internal static void destroyColumnRange(std.ev* vector, mFoX.TableColumn** first, mFoX.TableColumn** last)
@@ -1427,23 +1427,23 @@ internal unsafe partial class Module1
 
     internal static void closeTableWrapper(mFoX.DatabaseTableWrapper* wrapper)
     {
-        aow(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8));
+        closeTable(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8));
     }
 
     internal static void executeTableQuery(mFoX.DatabaseTableWrapper* wrapper, FoX.SQLQuery* pQuery, FoX.SQLRecordSet* result)
     {
-        aoz(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8), pQuery, result);
+        queryTable(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8), pQuery, result);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool checkTableWrapper(mFoX.DatabaseTableWrapper* wrapper)
     {
-        return apa(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8));
+        return checkTable(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8));
     }
 
     internal static void setTableConnectionString(mFoX.DatabaseTableWrapper* wrapper, std.s* connectionString)
     {
-        apc(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8), connectionString);
+        setTableDatabaseConnectionString(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8), connectionString);
     }
 
     internal static mFoX.eSQLFamily getSqlServerFamily(mFoX.DatabaseSQL* database)
@@ -1466,7 +1466,7 @@ internal unsafe partial class Module1
             mFoX.DatabaseSQL* ptr2;
             try
             {
-                ptr2 = (ptr != null) ? anc(ptr) : null;
+                ptr2 = (ptr != null) ? constructSqlDatabase(ptr) : null;
                 flag = true;
             }
             finally
@@ -1485,7 +1485,7 @@ internal unsafe partial class Module1
             mFoX.DatabaseODBC* ptr4;
             try
             {
-                ptr4 = (ptr3 != null) ? anh(ptr3) : null;
+                ptr4 = (ptr3 != null) ? constructOdbcDatabase(ptr3) : null;
                 flag2 = true;
             }
             finally
@@ -1504,7 +1504,7 @@ internal unsafe partial class Module1
             mFoX.DatabaseORA* ptr6;
             try
             {
-                ptr6 = (ptr5 != null) ? ank(ptr5) : null;
+                ptr6 = (ptr5 != null) ? constructOracleDatabase(ptr5) : null;
                 flag3 = true;
             }
             finally
@@ -1562,7 +1562,7 @@ internal unsafe partial class Module1
         streamWriter.Flush();
         cryptoStream.FlushFinalBlock();
         streamWriter.Flush();
-        apk(Convert.ToBase64String(memoryStream.GetBuffer(), 0, (int)memoryStream.Length), password);
+        toNativeString(Convert.ToBase64String(memoryStream.GetBuffer(), 0, (int)memoryStream.Length), password);
         streamWriter.Close();
         cryptoStream.Close();
         memoryStream.Close();
@@ -1581,7 +1581,7 @@ internal unsafe partial class Module1
         MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(text));
         CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateDecryptor(Encoding.ASCII.GetBytes("CHANGEME"), Encoding.ASCII.GetBytes("CHANGEME")), CryptoStreamMode.Read);
         StreamReader streamReader = new StreamReader(cryptoStream);
-        apk(streamReader.ReadToEnd(), password);
+        toNativeString(streamReader.ReadToEnd(), password);
         streamReader.Close();
         cryptoStream.Close();
         memoryStream.Close();
@@ -1708,7 +1708,7 @@ internal unsafe partial class Module1
         }
         if (newCapacity > 1073741823)
         {
-            apf();
+            throwVectorTooLong();
         }
         mFoX.TableColumn** ptr = allocateColumnArray((std.ex*)vector, newCapacity);
         *(uint*)vector = (uint)ptr;
@@ -1877,11 +1877,11 @@ internal unsafe partial class Module1
         {
             if (ex.InnerException != null)
             {
-                apk(ex.Message + " [DatabaseODBC::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseODBC::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
             }
             else
             {
-                apk(ex.Message + " [DatabaseODBC::CloseConnection]", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseODBC::CloseConnection]", (std.s*)((byte*)database + 12));
             }
         }
     }
@@ -2005,11 +2005,11 @@ internal unsafe partial class Module1
         {
             if (ex.InnerException != null)
             {
-                apk(ex.Message + " [DatabaseSQL::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseSQL::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
             }
             else
             {
-                apk(ex.Message + " [DatabaseSQL::CloseConnection]", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseSQL::CloseConnection]", (std.s*)((byte*)database + 12));
             }
         }
     }
@@ -2060,11 +2060,11 @@ internal unsafe partial class Module1
         {
             if (ex.InnerException != null)
             {
-                apk(ex.Message + " [DatabaseORA::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseORA::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
             }
             else
             {
-                apk(ex.Message + " [DatabaseORA::CloseConnection]", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseORA::CloseConnection]", (std.s*)((byte*)database + 12));
             }
         }
     }
@@ -2121,7 +2121,7 @@ internal unsafe partial class Module1
 
     internal static void destroySqlTable(mFoX.DatabaseTableSQL* table)
     {
-        aon((mFoX.DatabaseTableBase*)table);
+        destroyTableBase((mFoX.DatabaseTableBase*)table);
     }
 
     internal static uint calculateColumnGrowth(std.ev* vector, uint newSize)
@@ -2150,12 +2150,12 @@ internal unsafe partial class Module1
 
     internal static void destroyOdbcTable(mFoX.DatabaseTableODBC* table)
     {
-        aon((mFoX.DatabaseTableBase*)table);
+        destroyTableBase((mFoX.DatabaseTableBase*)table);
     }
 
     internal static void destroyOracleTable(mFoX.DatabaseTableORA* table)
     {
-        aon((mFoX.DatabaseTableBase*)table);
+        destroyTableBase((mFoX.DatabaseTableBase*)table);
     }
 
     [System.Security.SecuritySafeCritical]
@@ -2207,9 +2207,9 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool isInitializationRequired()
     {
-        if (!(asn() && !ack))
+        if (!(hasPerProcess() && !ack))
         {
-            if (aso() && !acr)
+            if (hasNative() && !acr)
             {
                 return __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized;
             }
@@ -2263,7 +2263,7 @@ internal unsafe partial class Module1
     internal static void initializeDefaultDomain(b.LanguageSupport* support)
     {
         setHandleString((ew*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        asr();
+        enterDefaultDomain();
     }
 
     [System.Security.SecurityCritical]
@@ -2308,7 +2308,7 @@ internal unsafe partial class Module1
                 callAppExitCallback();
                 if (num == 0)
                 {
-                    ati();
+                    uninitializeDefaultDomain();
                 }
             }
         }
@@ -2325,7 +2325,7 @@ internal unsafe partial class Module1
             callAppExitCallback();
             if (num == 0)
             {
-                ati();
+                uninitializeDefaultDomain();
             }
         }
         catch (Exception ex)
@@ -2370,7 +2370,7 @@ internal unsafe partial class Module1
                 Interlocked.Increment(ref acl);
                 flag = true;
             }
-            atf(support);
+            initializeModule(support);
         }
         catch (Exception ex)
         {
@@ -2406,7 +2406,7 @@ internal unsafe partial class Module1
     internal static void setLockObject(object value)
     {
         lockHandle = null;
-        atq(value);
+        storeLockObject(value);
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -2414,7 +2414,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool hasLockObject()
     {
-        return atr() != null;
+        return getLockObject() != null;
     }
 
     [System.Security.SecurityCritical]
@@ -2436,7 +2436,7 @@ internal unsafe partial class Module1
         lockRefCount--;
         if (lockRefCount == 0)
         {
-            ats();
+            freeLockHandle();
         }
     }
 
@@ -2444,14 +2444,14 @@ internal unsafe partial class Module1
     [System.Security.SecurityCritical]
     internal static void enterLock()
     {
-        Monitor.Enter(atr());
+        Monitor.Enter(getLockObject());
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal static void exitLock()
     {
-        Monitor.Exit(atr());
+        Monitor.Exit(getLockObject());
     }
 
     [System.Diagnostics.DebuggerStepThrough]

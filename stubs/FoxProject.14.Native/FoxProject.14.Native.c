@@ -1,5 +1,5 @@
 /* Stand-in for the module's native half (FoX::SQLQuery, FoX::SQLRecordSet): only the functions that the
-   table query (Module1.aoz) calls. The caller fills a query and reads the record set, in these layouts
+   table query (Module1.queryTable) calls. The caller fills a query and reads the record set, in these layouts
    (byte offsets on this 64-bit machine):
    - WideString, the module's std::wstring (24): UTF-16 chars inline while capacity < 8, else a malloc'ed
      buffer at +0; size (uint32) +16, capacity (uint32) +20; always terminated.

@@ -14,7 +14,7 @@ public unsafe class ConfigurationSetTests
         Directory.CreateDirectory(folder);
         FoX.ConfigurationSetAdapter* adapter = (FoX.ConfigurationSetAdapter*)Native.Zeroed(28);
         Module1.initializeEmptyString((std.s*)((byte*)adapter + 4));
-        Module1.apk("Invoices", (std.s*)((byte*)adapter + 4));
+        Module1.toNativeString("Invoices", (std.s*)((byte*)adapter + 4));
         std.s* group = Native.String("Fields");
 
         WeakReference manager = load(folder);

@@ -13,7 +13,7 @@ public unsafe class ModuleTests
         void** begin = (void**)Module1.DecodePointer(Module1.adb);
         void** end = (void**)Module1.DecodePointer(Module1.adg);
         Assert.Equal(1, end - begin);
-        Assert.True(*begin == (void*)(delegate*<void>)&Module1.ahn);
+        Assert.True(*begin == (void*)(delegate*<void>)&Module1.removeInstancesAtExit);
 
         ConfigurationSetRuntimeManager instance = ConfigurationSetRuntimeManager.GetInstance();
         Module1.onDomainUnload(null, EventArgs.Empty);
@@ -34,7 +34,7 @@ public unsafe class ModuleTests
         Assert.Equal("short", Module1.toManagedString(text));
         foreach (string value in new[] { "longer than seven", "longer still than the first long one", "tiny" })
         {
-            Module1.apk(value, text);
+            Module1.toNativeString(value, text);
             Assert.Equal(value, Module1.toManagedString(text));
         }
         Assert.True(*((uint*)text + 5) >= 36);

@@ -13,7 +13,7 @@ internal static unsafe class Native
     {
         std.s* text = (std.s*)(place != null ? place : Zeroed(24));
         Module1.initializeEmptyString(text);
-        Module1.apk(value, text);
+        Module1.toNativeString(value, text);
         return text;
     }
 
