@@ -6,19 +6,19 @@ using System.Text;
 internal unsafe partial class Module1
 {
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static int acl;
+    internal static int domainCount;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static bool ack;
+    internal static bool perProcessInitialized;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static bool acr;
+    internal static bool nativeInitialized;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static bool aco;
+    internal static bool nativeInitializedByConstructor;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static bool aci;
+    internal static bool defaultDomainEntered;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static __scrt_native_startup_state __scrt_current_native_startup_state;
@@ -27,16 +27,16 @@ internal unsafe partial class Module1
     internal static uint __scrt_native_dllmain_reason = uint.MaxValue;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static void** adb;
+    internal static void** __onexitbegin_m;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static void** adg;
+    internal static void** __onexitend_m;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static uint adc;
+    internal static uint __exit_list_size;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static bool ft;
+    internal static bool assemblyResolverRegistered;
 
     static Module1()
     {
@@ -72,7 +72,7 @@ internal unsafe partial class Module1
         {
             initializeDefaultDomain(support);
         }
-        if (defaultDomainFlag && !ack)
+        if (defaultDomainFlag && !perProcessInitialized)
         {
             setHandleString((ew*)support, "The C++ module failed to load during process initialization.\n");
             processProgress = b.Progress.Started;
@@ -80,7 +80,7 @@ internal unsafe partial class Module1
             registerAssemblyResolver();
             registerExitHandler();
             processProgress = b.Progress.Finished;
-            ack = true;
+            perProcessInitialized = true;
         }
         setHandleString((ew*)support, "The C++ module failed to load during appdomain initialization.\n");
         appDomainProgress = b.Progress.Started;
@@ -94,13 +94,13 @@ internal unsafe partial class Module1
     internal static void enterDefaultDomain()
     {
         keepAliveCallback(null);
-        aci = true;
+        defaultDomainEntered = true;
     }
 
     [System.Security.SecurityCritical]
     internal static void uninitializeDefaultDomain()
     {
-        if (aci)
+        if (defaultDomainEntered)
         {
             exitCallback(null);
         }
@@ -109,9 +109,9 @@ internal unsafe partial class Module1
     [System.Security.SecurityCritical]
     internal static int _atexit_m(delegate*<void> func)
     {
-        fixed (uint* size = &adc)
-        fixed (void*** end = &adg)
-        fixed (void*** begin = &adb)
+        fixed (uint* size = &__exit_list_size)
+        fixed (void*** end = &__onexitend_m)
+        fixed (void*** begin = &__onexitbegin_m)
         {
             return _atexit_helper(func, size, end, begin);
         }
@@ -120,7 +120,7 @@ internal unsafe partial class Module1
     [System.Security.SecurityCritical]
     internal static void _exit_callback()
     {
-        callExitList(ref adc, ref adg, ref adb);
+        callExitList(ref __exit_list_size, ref __onexitend_m, ref __onexitbegin_m);
     }
 
     [System.Security.SecurityCritical]

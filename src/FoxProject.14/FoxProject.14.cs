@@ -803,7 +803,7 @@ internal unsafe partial class Module1
 
     internal static void registerAssemblyResolver()
     {
-        if (!ft)
+        if (!assemblyResolverRegistered)
         {
             AppDomain.CurrentDomain.AssemblyResolve += currentDomain_AssemblyResolve;
         }
@@ -2207,9 +2207,9 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool isInitializationRequired()
     {
-        if (!(hasPerProcess() && !ack))
+        if (!(hasPerProcess() && !perProcessInitialized))
         {
-            if (hasNative() && !acr)
+            if (hasNative() && !nativeInitialized)
             {
                 return __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized;
             }
@@ -2221,7 +2221,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool readStartupFlag()
     {
-        return aci;
+        return defaultDomainEntered;
     }
 
     internal static void resetInitializedFlag()
@@ -2284,14 +2284,14 @@ internal unsafe partial class Module1
     internal static int exitCallback(void* cookie)
     {
         _exit_callback();
-        ack = false;
-        if (aco)
+        perProcessInitialized = false;
+        if (nativeInitializedByConstructor)
         {
             _cexit();
             __scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
-            aco = false;
+            nativeInitializedByConstructor = false;
         }
-        acr = false;
+        nativeInitialized = false;
         return 0;
     }
 
@@ -2304,7 +2304,7 @@ internal unsafe partial class Module1
         {
             if (Interlocked.Exchange(ref uninitializedFlag, 1) == 0)
             {
-                int num = Interlocked.Decrement(ref acl);
+                int num = Interlocked.Decrement(ref domainCount);
                 callAppExitCallback();
                 if (num == 0)
                 {
@@ -2321,7 +2321,7 @@ internal unsafe partial class Module1
     {
         try
         {
-            int num = Interlocked.Decrement(ref acl);
+            int num = Interlocked.Decrement(ref domainCount);
             callAppExitCallback();
             if (num == 0)
             {
@@ -2367,7 +2367,7 @@ internal unsafe partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref acl);
+                Interlocked.Increment(ref domainCount);
                 flag = true;
             }
             initializeModule(support);
@@ -2565,9 +2565,9 @@ internal unsafe partial class Module1
         if (initializeLock() == num)
         {
             IntPtr intPtr = Marshal.AllocHGlobal(128);
-            adb = (void**)EncodePointer((void*)intPtr);
-            adg = adb;
-            adc = 32u;
+            __onexitbegin_m = (void**)EncodePointer((void*)intPtr);
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
         return result;

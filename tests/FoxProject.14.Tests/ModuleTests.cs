@@ -10,15 +10,15 @@ public unsafe class ModuleTests
         Assert.Equal(1, Module1.initializedFlag);
         Assert.Equal(b.Progress.Finished, Module1.processProgress);
         Assert.Equal(b.Progress.Finished, Module1.appDomainProgress);
-        void** begin = (void**)Module1.DecodePointer(Module1.adb);
-        void** end = (void**)Module1.DecodePointer(Module1.adg);
+        void** begin = (void**)Module1.DecodePointer(Module1.__onexitbegin_m);
+        void** end = (void**)Module1.DecodePointer(Module1.__onexitend_m);
         Assert.Equal(1, end - begin);
         Assert.True(*begin == (void*)(delegate*<void>)&Module1.removeInstancesAtExit);
 
         ConfigurationSetRuntimeManager instance = ConfigurationSetRuntimeManager.GetInstance();
         Module1.onDomainUnload(null, EventArgs.Empty);
         Assert.NotSame(instance, ConfigurationSetRuntimeManager.GetInstance());
-        Assert.True(Module1.adb == null);
+        Assert.True(Module1.__onexitbegin_m == null);
         Assert.False(Module1.hasLockObject());
 
         instance = ConfigurationSetRuntimeManager.GetInstance();
