@@ -13,11 +13,11 @@ internal static unsafe class Program
             Console.Error.WriteLine("usage: FoxProject.14.Example <configuration-set folder> <set name> <ODBC connection string> [<query> [<parameter value>...]]");
             return 2;
         }
-        std.s* folder = newString(args[0]);
-        std.s* setName = newString(args[1]);
+        std.wstring* folder = newString(args[0]);
+        std.wstring* setName = newString(args[1]);
         FoX.ConfigurationSetAdapter* adapter = (FoX.ConfigurationSetAdapter*)Marshal.AllocHGlobal(28);
-        Module1.initializeEmptyString((std.s*)((byte*)adapter + 4));
-        Module1.copyStringFrom((std.s*)((byte*)adapter + 4), setName);
+        Module1.initializeEmptyString((std.wstring*)((byte*)adapter + 4));
+        Module1.copyStringFrom((std.wstring*)((byte*)adapter + 4), setName);
         Module1.managedLoad(Module1.managedCreate(), folder, setName);
         Module1.adapterSetSettingValue(adapter, newString("Example"), newString("Connection"), newString("Started"), newString(DateTime.Now.ToString("s")));
         Module1.adapterSave(adapter);
@@ -39,7 +39,7 @@ internal static unsafe class Program
                 runQuery(database, args);
             }
         }
-        Console.WriteLine("error: " + Module1.toManagedString((std.s*)((byte*)database + 12)));
+        Console.WriteLine("error: " + Module1.toManagedString((std.wstring*)((byte*)database + 12)));
         Module1.closeConnection(connection);
         Console.WriteLine("open after close: " + Module1.isDatabaseOpen(database));
         Module1.adapterClose(adapter);
@@ -84,15 +84,15 @@ internal static unsafe class Program
             for (int column = 0; column < pairs.Length; column++)
             {
                 byte* item = (*(byte***)(columns + 8))[column];
-                pairs[column] = Module1.toManagedString((std.s*)item) + "=" + Module1.toManagedString((std.s*)(item + 24));
+                pairs[column] = Module1.toManagedString((std.wstring*)item) + "=" + Module1.toManagedString((std.wstring*)(item + 24));
             }
             Console.WriteLine(string.Join(" ", pairs));
         }
     }
 
-    private static std.s* newString(string value, void* place = null)
+    private static std.wstring* newString(string value, void* place = null)
     {
-        std.s* text = (std.s*)(place != null ? place : zeroed(24));
+        std.wstring* text = (std.wstring*)(place != null ? place : zeroed(24));
         Module1.initializeEmptyString(text);
         Module1.toNativeString(value, text);
         return text;

@@ -11,25 +11,25 @@ internal unsafe partial class Module1
 {
     internal static mFoX.DatabaseSQL* constructSqlDatabase(mFoX.DatabaseSQL* database)
     {
-        allocStringHandle((ew*)((byte*)database + 4));
-        initializeEmptyString((std.s*)((byte*)database + 12));
-        setSqlConnection(allocSqlConnectionHandle((fa*)database + 9), new SqlConnection());
+        allocStringHandle((StringRoot*)((byte*)database + 4));
+        initializeEmptyString((std.wstring*)((byte*)database + 12));
+        setSqlConnection(allocSqlConnectionHandle((SqlConnectionRoot*)database + 9), new SqlConnection());
         return database;
     }
 
     internal static mFoX.DatabaseODBC* constructOdbcDatabase(mFoX.DatabaseODBC* database)
     {
-        allocStringHandle((ew*)((byte*)database + 4));
-        initializeEmptyString((std.s*)((byte*)database + 12));
-        setOdbcConnection(allocOdbcConnectionHandle((ez*)database + 9), new OdbcConnection());
+        allocStringHandle((StringRoot*)((byte*)database + 4));
+        initializeEmptyString((std.wstring*)((byte*)database + 12));
+        setOdbcConnection(allocOdbcConnectionHandle((OdbcConnectionRoot*)database + 9), new OdbcConnection());
         return database;
     }
 
     internal static mFoX.DatabaseORA* constructOracleDatabase(mFoX.DatabaseORA* database)
     {
-        allocStringHandle((ew*)((byte*)database + 4));
-        initializeEmptyString((std.s*)((byte*)database + 12));
-        setOracleConnection(allocOracleConnectionHandle((ey*)database + 9), new OracleConnection());
+        allocStringHandle((StringRoot*)((byte*)database + 4));
+        initializeEmptyString((std.wstring*)((byte*)database + 12));
+        setOracleConnection(allocOracleConnectionHandle((OracleConnectionRoot*)database + 9), new OracleConnection());
         return database;
     }
 
@@ -38,7 +38,7 @@ internal unsafe partial class Module1
         if (*(mFoX.DatabaseWrapper**)((byte*)connection + 72) == null)
         {
             mFoX.DatabaseWrapper* wrapper = (mFoX.DatabaseWrapper*)@new(16u);
-            *(mFoX.DatabaseBase**)((byte*)wrapper + 8) = createDatabase((std.s*)((byte*)connection + 40), (mFoX.eConnectionType)getConnectionType(connection));
+            *(mFoX.DatabaseBase**)((byte*)wrapper + 8) = createDatabase((std.wstring*)((byte*)connection + 40), (mFoX.eConnectionType)getConnectionType(connection));
             *(mFoX.DatabaseWrapper**)((byte*)connection + 72) = wrapper;
         }
     }
@@ -57,7 +57,7 @@ internal unsafe partial class Module1
         try
         {
             DbConnection connection = getDatabaseConnection(database);
-            connection.ConnectionString = getHandleString((ew*)((byte*)database + 4));
+            connection.ConnectionString = getHandleString((StringRoot*)((byte*)database + 4));
             connection.Open();
             return true;
         }
@@ -66,11 +66,11 @@ internal unsafe partial class Module1
             string kind = new string[] { "DatabaseSQL", "DatabaseODBC", "DatabaseORA" }[*((int*)database + 2)];
             if (ex.InnerException != null)
             {
-                toNativeString(ex.Message + " [" + kind + "::OpenConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [" + kind + "::OpenConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.wstring*)((byte*)database + 12));
             }
             else
             {
-                toNativeString(ex.Message + " [" + kind + "::OpenConnection]", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [" + kind + "::OpenConnection]", (std.wstring*)((byte*)database + 12));
             }
             return false;
         }
@@ -98,7 +98,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool getLastSystemError(std.s* errorMessage)
+    internal static bool getLastSystemError(std.wstring* errorMessage)
     {
         int error = Marshal.GetLastWin32Error();
         if (error == 0)
@@ -121,7 +121,7 @@ internal unsafe partial class Module1
         return isDatabaseOpen(*(mFoX.DatabaseBase**)((byte*)table + 4));
     }
 
-    internal static void setTableDatabaseConnectionString(mFoX.DatabaseTableBase* table, std.s* connectionString)
+    internal static void setTableDatabaseConnectionString(mFoX.DatabaseTableBase* table, std.wstring* connectionString)
     {
         setConnectionString(*(mFoX.DatabaseBase**)((byte*)table + 4), connectionString);
     }
@@ -130,7 +130,7 @@ internal unsafe partial class Module1
     {
         mFoX.DatabaseBase* database = *(mFoX.DatabaseBase**)((byte*)table + 4);
         using DbCommand command = getDatabaseConnection(database).CreateCommand();
-        std.s text;
+        std.wstring text;
         command.CommandText = toManagedString(getQueryText(query, &text));
         destroyString(&text);
         for (uint index = 0; index < (uint)getParameterCount(query); index++)
@@ -161,8 +161,8 @@ internal unsafe partial class Module1
         }
         using (DbDataReader reader = command.ExecuteReader())
         {
-            std.s name;
-            std.s value;
+            std.wstring name;
+            std.wstring value;
             initializeEmptyString(&name);
             initializeEmptyString(&value);
             while (reader.Read())
@@ -185,6 +185,6 @@ internal unsafe partial class Module1
 
     internal static void destroyTableBase(mFoX.DatabaseTableBase* table)
     {
-        destroyColumnVector((std.ev*)((byte*)table + 44));
+        destroyColumnVector((std.column_vector*)((byte*)table + 44));
     }
 }

@@ -40,7 +40,7 @@ internal unsafe partial class Module1
 
     static Module1()
     {
-        b.LanguageSupport languageSupport;
+        CrtImplementationDetails.LanguageSupport languageSupport;
         constructLanguageSupport(&languageSupport);
         try
         {
@@ -65,7 +65,7 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecurityCritical]
-    internal static void initializeModule(b.LanguageSupport* support)
+    internal static void initializeModule(CrtImplementationDetails.LanguageSupport* support)
     {
         defaultDomainFlag = AppDomain.CurrentDomain.IsDefaultAppDomain();
         if (isInitializationRequired())
@@ -74,18 +74,18 @@ internal unsafe partial class Module1
         }
         if (defaultDomainFlag && !perProcessInitialized)
         {
-            setHandleString((ew*)support, "The C++ module failed to load during process initialization.\n");
-            processProgress = b.Progress.Started;
+            setHandleString((StringRoot*)support, "The C++ module failed to load during process initialization.\n");
+            processProgress = CrtImplementationDetails.Progress.Started;
             _initatexit_m();
             registerAssemblyResolver();
             registerExitHandler();
-            processProgress = b.Progress.Finished;
+            processProgress = CrtImplementationDetails.Progress.Finished;
             perProcessInitialized = true;
         }
-        setHandleString((ew*)support, "The C++ module failed to load during appdomain initialization.\n");
-        appDomainProgress = b.Progress.Started;
+        setHandleString((StringRoot*)support, "The C++ module failed to load during appdomain initialization.\n");
+        appDomainProgress = CrtImplementationDetails.Progress.Started;
         _initatexit_app_domain();
-        appDomainProgress = b.Progress.Finished;
+        appDomainProgress = CrtImplementationDetails.Progress.Finished;
         initializedFlag = 1;
         registerUnloadHandler(support);
     }
@@ -199,13 +199,13 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static std.s* assignChars(std.s* target, char* data, uint count)
+    internal static std.wstring* assignChars(std.wstring* target, char* data, uint count)
     {
         uint capacity = *((uint*)target + 5);
         if (count > capacity)
         {
             uint newCapacity = Math.Max(count | 7u, capacity + (capacity >> 1));
-            char* buffer = allocateChars((std.ag*)target, newCapacity + 1);
+            char* buffer = allocateChars((std.wchar_allocator*)target, newCapacity + 1);
             Buffer.MemoryCopy(data, buffer, (long)count * 2, (long)count * 2);
             destroyString(target);
             *(char**)target = buffer;
@@ -220,7 +220,7 @@ internal unsafe partial class Module1
     }
 
     // Frees a wstring's buffer when it is not inline.
-    internal static void destroyString(std.s* text)
+    internal static void destroyString(std.wstring* text)
     {
         uint capacity = *((uint*)text + 5);
         if (8 <= capacity)
@@ -229,7 +229,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void toNativeString(string value, std.s* target)
+    internal static void toNativeString(string value, std.wstring* target)
     {
         fixed (char* data = value)
         {
@@ -237,27 +237,27 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void constructStringCopy(uint slot, std.s* value)
+    internal static void constructStringCopy(uint slot, std.wstring* value)
     {
-        initializeEmptyString((std.s*)slot);
-        copyStringFrom((std.s*)slot, value);
+        initializeEmptyString((std.wstring*)slot);
+        copyStringFrom((std.wstring*)slot, value);
     }
 
-    internal static void constructStringMove(uint slot, std.s* value)
+    internal static void constructStringMove(uint slot, std.wstring* value)
     {
         Buffer.MemoryCopy(value, (void*)slot, 24, 24);
         initializeEmptyString(value);
     }
 
-    internal static void reallocateInsertCopy(std.u* vector, uint where, std.s* value)
+    internal static void reallocateInsertCopy(std.wstring_vector* vector, uint where, std.wstring* value)
     {
-        std.s copy;
+        std.wstring copy;
         initializeEmptyString(&copy);
         copyStringFrom(&copy, value);
         reallocateInsertMove(vector, where, &copy);
     }
 
-    internal static void reallocateInsertMove(std.u* vector, uint where, std.s* value)
+    internal static void reallocateInsertMove(std.wstring_vector* vector, uint where, std.wstring* value)
     {
         uint first = *(uint*)vector;
         uint last = *((uint*)vector + 1);
@@ -267,17 +267,17 @@ internal unsafe partial class Module1
             throwVectorTooLong();
         }
         uint newCapacity = calculateVectorGrowth(vector, size + 1);
-        uint newFirst = (uint)allocateStringArray((std.af*)vector, newCapacity);
+        uint newFirst = (uint)allocateStringArray((std.wstring_allocator*)vector, newCapacity);
         uint slot = newFirst;
         for (uint item = first; item != where; item += 24, slot += 24)
         {
-            constructStringMove(slot, (std.s*)item);
+            constructStringMove(slot, (std.wstring*)item);
         }
         constructStringMove(slot, value);
         for (uint item = where; item != last; item += 24)
         {
             slot += 24;
-            constructStringMove(slot, (std.s*)item);
+            constructStringMove(slot, (std.wstring*)item);
         }
         if (first != 0)
         {
@@ -288,16 +288,16 @@ internal unsafe partial class Module1
         *((uint*)vector + 2) = newFirst + newCapacity * 24;
     }
 
-    internal static void freeStringVector(std.u* vector)
+    internal static void freeStringVector(std.wstring_vector* vector)
     {
         for (uint item = *(uint*)vector; item != *((uint*)vector + 1); item += 24)
         {
-            destroyString((std.s*)item);
+            destroyString((std.wstring*)item);
         }
-        freeVectorStorage((std.ev*)vector);
+        freeVectorStorage((std.column_vector*)vector);
     }
 
-    internal static void freeVectorStorage(std.ev* vector)
+    internal static void freeVectorStorage(std.column_vector* vector)
     {
         uint first = *(uint*)vector;
         if (first != 0)
@@ -319,20 +319,20 @@ internal unsafe partial class Module1
 
     // The string buffer's allocated storage (state +60: bit 1 allocated, as convertOpenMode's bits) is freed
     // and its get and put areas cleared; the end of the stored text is kept at +56.
-    internal static void tidyStringBuffer(std.ci* buffer)
+    internal static void tidyStringBuffer(std.stringbuf* buffer)
     {
         if ((*((int*)buffer + 15) & 1) != 0)
         {
-            sbyte* first = getBufferBase((std.y*)buffer);
+            sbyte* first = getBufferBase((std.streambuf*)buffer);
             deallocate(first, (uint)(*((uint*)buffer + 14) - (uint)first));
         }
-        setGetArea((std.y*)buffer, null, null, null);
-        setPutArea((std.y*)buffer, null, null);
+        setGetArea((std.streambuf*)buffer, null, null, null);
+        setPutArea((std.streambuf*)buffer, null, null);
         *((int*)buffer + 14) = 0;
         *((int*)buffer + 15) &= -2;
     }
 
-    internal static void initializeStringBuffer(std.ci* buffer, sbyte* data, uint size, int state)
+    internal static void initializeStringBuffer(std.stringbuf* buffer, sbyte* data, uint size, int state)
     {
         *((int*)buffer + 14) = 0;
         *((int*)buffer + 15) = state;
@@ -343,14 +343,14 @@ internal unsafe partial class Module1
             *((uint*)buffer + 14) = (uint)(first + size);
             if ((state & 4) == 0)
             {
-                setGetArea((std.y*)buffer, first, first, first + size);
+                setGetArea((std.streambuf*)buffer, first, first, first + size);
             }
             if ((state & 2) == 0)
             {
-                setPutArea((std.y*)buffer, first, ((state & 0x18) != 0) ? (first + size) : first, first + size);
+                setPutArea((std.streambuf*)buffer, first, ((state & 0x18) != 0) ? (first + size) : first, first + size);
                 if ((state & 4) != 0)
                 {
-                    setGetArea((std.y*)buffer, first, null, first);
+                    setGetArea((std.streambuf*)buffer, first, null, first);
                 }
             }
             *((int*)buffer + 15) |= 1;
@@ -358,10 +358,10 @@ internal unsafe partial class Module1
     }
 
     // The string stream's own part: its string buffer, 80 bytes before the stream base it is given.
-    internal static void destroyStringStreamBuffer(std.ch* streamBase)
+    internal static void destroyStringStreamBuffer(std.stringstream* streamBase)
     {
-        std.ci* buffer = (std.ci*)((byte*)streamBase - 80);
+        std.stringbuf* buffer = (std.stringbuf*)((byte*)streamBase - 80);
         tidyStringBuffer(buffer);
-        destroyStreamBuffer((std.y*)buffer);
+        destroyStreamBuffer((std.streambuf*)buffer);
     }
 }

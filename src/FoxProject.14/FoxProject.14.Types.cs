@@ -9,39 +9,39 @@ namespace std
 {
     // std::wstring: chars inline while capacity < 8, else a char* at +0; size +16, capacity +20
     [StructLayout(LayoutKind.Sequential, Size = 24)]
-    internal struct s { }
+    internal struct wstring { }
 
     // std::string: the same with 16 chars inline
     [StructLayout(LayoutKind.Sequential, Size = 24)]
-    internal struct p { }
+    internal struct @string { }
 
     // std::vector<std::wstring>: first, last, end as uint at +0, +4, +8
     [StructLayout(LayoutKind.Sequential, Size = 12)]
-    internal struct u { }
+    internal struct wstring_vector { }
 
     // std::vector<mFoX::TableColumn*>: first, last, end as uint at +0, +4, +8
     [StructLayout(LayoutKind.Sequential, Size = 12)]
-    internal struct ev { }
+    internal struct column_vector { }
 
-    internal struct aa { }
-    internal struct ab { }
-    internal struct ad { internal struct _Bxty { } }
-    internal struct ae { internal struct _Bxty { } }
-    internal struct af { }
-    internal struct ag { }
-    internal struct ex { }
-    internal struct ch { }
-    internal struct ci { }
+    internal struct string_alloc { }
+    internal struct vector_alloc { }
+    internal struct string_val { internal struct _Bxty { } }
+    internal struct wstring_val { internal struct _Bxty { } }
+    internal struct wstring_allocator { }
+    internal struct wchar_allocator { }
+    internal struct column_allocator { }
+    internal struct stringstream { }
+    internal struct stringbuf { }
     internal struct ios_base { }
-    internal struct w { }
-    internal struct x { }
-    internal struct y { }
-    internal struct z { }
+    internal struct iostream { }
+    internal struct ostream { }
+    internal struct streambuf { }
+    internal struct ios { }
 }
 
 namespace msclr.interop.details
 {
-    internal struct v { }
+    internal struct context_node { }
 }
 
 namespace ATL
@@ -54,7 +54,7 @@ namespace a
     internal struct ba { }
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
     internal enum Progress
     {
@@ -136,7 +136,7 @@ namespace FoX
         INITIALIZED_SUCCESS
     }
 
-    // name (std.s) +16, connection string (std.s) +40, eConnectionType +64, eInitializationState +68,
+    // name (std.wstring) +16, connection string (std.wstring) +40, eConnectionType +64, eInitializationState +68,
     // mFoX.DatabaseWrapper* +72
     [StructLayout(LayoutKind.Sequential, Size = 80)]
     internal struct Connection { }
@@ -145,7 +145,7 @@ namespace FoX
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     internal struct ConfigurationSetManaged { }
 
-    // the configuration set's name (std.s) at +4
+    // the configuration set's name (std.wstring) at +4
     [StructLayout(LayoutKind.Sequential, Size = 28)]
     internal struct ConfigurationSetAdapter { }
 
@@ -248,7 +248,7 @@ namespace mFoX
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     internal struct DatabaseTableWrapper { }
 
-    // connection string (ew) +4, eConnectionType +8, last error text (std.s) +12, the kind's connection +36
+    // connection string (StringRoot) +4, eConnectionType +8, last error text (std.wstring) +12, the kind's connection +36
     [StructLayout(LayoutKind.Sequential, Size = 40)]
     internal struct DatabaseBase { }
 
@@ -261,7 +261,7 @@ namespace mFoX
     [StructLayout(LayoutKind.Sequential, Size = 40)]
     internal struct DatabaseORA { }
 
-    // mFoX.DatabaseBase* +4, an int flag (open) +40, its column vector (std.ev) +44
+    // mFoX.DatabaseBase* +4, an int flag (open) +40, its column vector (std.column_vector) +44
     [StructLayout(LayoutKind.Sequential, Size = 56)]
     internal struct DatabaseTableBase { }
 
@@ -275,27 +275,27 @@ namespace mFoX
 
 // Kofax.ConfigSetManager.ConfigurationSetRuntimeManager
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct bn { }
+internal struct RuntimeManagerRoot { }
 
 // System.String
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ew { }
+internal struct StringRoot { }
 
 // Oracle.ManagedDataAccess.Client.OracleConnection
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ey { }
+internal struct OracleConnectionRoot { }
 
 // System.Data.Odbc.OdbcConnection
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ez { }
+internal struct OdbcConnectionRoot { }
 
 // System.Data.SqlClient.SqlConnection
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct fa { }
+internal struct SqlConnectionRoot { }
 
 // System.Data.DataRow[]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct fc { }
+internal struct DataRowsRoot { }
 
 [StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct _GUID { }

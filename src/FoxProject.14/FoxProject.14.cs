@@ -28,25 +28,25 @@ internal unsafe partial class Module1
     internal static a.ba nativeData4;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress vtableProgress;
+    internal static CrtImplementationDetails.Progress vtableProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static int uninitializedFlag;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress nativeProgress;
+    internal static CrtImplementationDetails.Progress nativeProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static int initializedFlag;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress processProgress;
+    internal static CrtImplementationDetails.Progress processProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static bool defaultDomainFlag;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static b.Progress appDomainProgress;
+    internal static CrtImplementationDetails.Progress appDomainProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueType]
     internal static void** __onexitend_app_domain;
@@ -161,11 +161,11 @@ internal unsafe partial class Module1
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* copyString(std.s* target, std.s* source);
+    internal static extern std.wstring* copyString(std.wstring* target, std.wstring* source);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* moveString(std.s* target, std.s* source);
+    internal static extern std.wstring* moveString(std.wstring* target, std.wstring* source);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -269,17 +269,17 @@ internal unsafe partial class Module1
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern FoX.XmlProperty* getXmlProperty(FoX.XmlNode* node, std.s* name);
+    internal static extern FoX.XmlProperty* getXmlProperty(FoX.XmlNode* node, std.wstring* name);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern FoX.XmlProperty* setXmlProperty(FoX.XmlNode* node, std.s* name, std.s* value);
+    internal static extern FoX.XmlProperty* setXmlProperty(FoX.XmlNode* node, std.wstring* name, std.wstring* value);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* getXmlPropertyValue(FoX.XmlNode* node, std.s* name);
+    internal static extern std.wstring* getXmlPropertyValue(FoX.XmlNode* node, std.wstring* name);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -345,7 +345,7 @@ internal unsafe partial class Module1
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool convertProject(std.s* path, std.s* target, std.s* settings, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool firstOption, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool secondOption);
+    internal static extern bool convertProject(std.wstring* path, std.wstring* target, std.wstring* settings, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool firstOption, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool secondOption);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -408,7 +408,7 @@ internal unsafe partial class Module1
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool checkPath(std.s* path);
+    internal static extern bool checkPath(std.wstring* path);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -446,122 +446,122 @@ internal unsafe partial class Module1
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void destroyStream(std.w* stream);
+    internal static extern void destroyStream(std.iostream* stream);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.x* constructOutputStream(std.x* stream, int state);
+    internal static extern std.ostream* constructOutputStream(std.ostream* stream, int state);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void destroyStreamBuffer(std.y* buffer);
+    internal static extern void destroyStreamBuffer(std.streambuf* buffer);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void destroyStreamBase(std.z* stream);
+    internal static extern void destroyStreamBase(std.ios* stream);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.w* constructStream(std.w* stream, std.y* buffer, int state);
+    internal static extern std.iostream* constructStream(std.iostream* stream, std.streambuf* buffer, int state);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void setPutArea(std.y* buffer, sbyte* first, sbyte* next, sbyte* last);
+    internal static extern void setPutArea(std.streambuf* buffer, sbyte* first, sbyte* next, sbyte* last);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte* getBufferBase(std.y* buffer);
+    internal static extern sbyte* getBufferBase(std.streambuf* buffer);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void setGetArea(std.y* buffer, sbyte* first, sbyte* next, sbyte* last);
+    internal static extern void setGetArea(std.streambuf* buffer, sbyte* first, sbyte* next, sbyte* last);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte* getBufferNext(std.y* buffer);
+    internal static extern sbyte* getBufferNext(std.streambuf* buffer);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte* getBufferEnd(std.y* buffer);
+    internal static extern sbyte* getBufferEnd(std.streambuf* buffer);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte* getPutPointer(std.y* buffer);
+    internal static extern sbyte* getPutPointer(std.streambuf* buffer);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.z* constructStreamBase(std.z* stream);
+    internal static extern std.ios* constructStreamBase(std.ios* stream);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte getFillChar(std.z* stream);
+    internal static extern sbyte getFillChar(std.ios* stream);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.y* getStreamBuffer(std.z* stream);
+    internal static extern std.streambuf* getStreamBuffer(std.ios* stream);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void setStreamState(std.z* stream, int state, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool reraise);
+    internal static extern void setStreamState(std.ios* stream, int state, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool reraise);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.x* flushOutputStream(std.x* stream);
+    internal static extern std.ostream* flushOutputStream(std.ostream* stream);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void finishOutput(std.x* stream);
+    internal static extern void finishOutput(std.ostream* stream);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void setPutArea(std.y* buffer, sbyte* first, sbyte* last);
+    internal static extern void setPutArea(std.streambuf* buffer, sbyte* first, sbyte* last);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.y* constructStreamBuffer(std.y* buffer);
+    internal static extern std.streambuf* constructStreamBuffer(std.streambuf* buffer);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.x* getTiedStream(std.z* stream);
+    internal static extern std.ostream* getTiedStream(std.ios* stream);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void swapStreams(std.w* stream, std.w* other);
+    internal static extern void swapStreams(std.iostream* stream, std.iostream* other);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern int putCharacter(std.y* buffer, sbyte character);
+    internal static extern int putCharacter(std.streambuf* buffer, sbyte character);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void swapStreamBuffers(std.y* buffer, std.y* other);
+    internal static extern void swapStreamBuffers(std.streambuf* buffer, std.streambuf* other);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern long writeCharacters(std.y* buffer, sbyte* text, long count);
+    internal static extern long writeCharacters(std.streambuf* buffer, sbyte* text, long count);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -577,22 +577,22 @@ internal unsafe partial class Module1
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern FoX.XmlNode* loadXmlNode(std.s* path);
+    internal static extern FoX.XmlNode* loadXmlNode(std.wstring* path);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void setXmlIntValue(FoX.XmlNode* node, std.s* name, int value);
+    internal static extern void setXmlIntValue(FoX.XmlNode* node, std.wstring* name, int value);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern int getXmlIntValue(FoX.XmlNode* node, std.s* name, int defaultValue);
+    internal static extern int getXmlIntValue(FoX.XmlNode* node, std.wstring* name, int defaultValue);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* convertString(std.s* text);
+    internal static extern std.wstring* convertString(std.wstring* text);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -613,7 +613,7 @@ internal unsafe partial class Module1
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool convertToNarrowString(std.s* source, std.p* target);
+    internal static extern bool convertToNarrowString(std.wstring* source, std.@string* target);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -627,16 +627,16 @@ internal unsafe partial class Module1
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void setQueryText(FoX.SQLQuery* query, std.s* text);
+    internal static extern void setQueryText(FoX.SQLQuery* query, std.wstring* text);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* getQueryText(FoX.SQLQuery* query, std.s* result);
+    internal static extern std.wstring* getQueryText(FoX.SQLQuery* query, std.wstring* result);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* getQueryTableName(FoX.SQLQuery* query, std.s* result);
+    internal static extern std.wstring* getQueryTableName(FoX.SQLQuery* query, std.wstring* result);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -650,7 +650,7 @@ internal unsafe partial class Module1
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* getParameterName(FoX.SQLQuery* query, std.s* result, uint index);
+    internal static extern std.wstring* getParameterName(FoX.SQLQuery* query, std.wstring* result, uint index);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -658,7 +658,7 @@ internal unsafe partial class Module1
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* getConditionName(FoX.SQLQuery* query, std.s* result, uint index);
+    internal static extern std.wstring* getConditionName(FoX.SQLQuery* query, std.wstring* result, uint index);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -666,20 +666,20 @@ internal unsafe partial class Module1
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* getValueName(FoX.SQLQuery* query, std.s* result, uint index);
+    internal static extern std.wstring* getValueName(FoX.SQLQuery* query, std.wstring* result, uint index);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* getValueText(FoX.SQLQuery* query, std.s* result, uint index);
+    internal static extern std.wstring* getValueText(FoX.SQLQuery* query, std.wstring* result, uint index);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* getConditionValue(FoX.SQLQuery* query, std.s* result, uint index);
+    internal static extern std.wstring* getConditionValue(FoX.SQLQuery* query, std.wstring* result, uint index);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern std.s* getParameterValue(FoX.SQLQuery* query, std.s* result, uint index);
+    internal static extern std.wstring* getParameterValue(FoX.SQLQuery* query, std.wstring* result, uint index);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -710,7 +710,7 @@ internal unsafe partial class Module1
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void setColumnData(FoX.SQLColumn* column, std.s* name, std.s* value);
+    internal static extern void setColumnData(FoX.SQLColumn* column, std.wstring* name, std.wstring* value);
 
     [System.Runtime.InteropServices.DllImport("FoxProject.14.Native")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -763,7 +763,7 @@ internal unsafe partial class Module1
     [System.Security.SuppressUnmanagedCodeSecurity]
     internal static extern void _Init_thread_notify();
 
-    internal static unsafe string toManagedString(std.s* _from_obj)
+    internal static unsafe string toManagedString(std.wstring* _from_obj)
     {
         char* data = (char*)_from_obj;
         uint size = *((uint*)_from_obj + 4);
@@ -809,12 +809,12 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void releaseContext(msclr.interop.details.v* context)
+    internal static void releaseContext(msclr.interop.details.context_node* context)
     {
         deallocate(*(void**)context);
     }
 
-    internal static void vectorPushBackCopy(std.u* vector, std.s* value)
+    internal static void vectorPushBackCopy(std.wstring_vector* vector, std.wstring* value)
     {
         uint num = *((uint*)vector + 1);
         if (*((uint*)vector + 2) != num)
@@ -828,7 +828,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void vectorPushBackMove(std.u* vector, std.s* value)
+    internal static void vectorPushBackMove(std.wstring_vector* vector, std.wstring* value)
     {
         uint num = *((uint*)vector + 1);
         if (*((uint*)vector + 2) != num)
@@ -842,12 +842,12 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void destroyVector(std.u* vector)
+    internal static void destroyVector(std.wstring_vector* vector)
     {
         freeStringVector(vector);
     }
 
-    internal static char* stringData(std.s* text)
+    internal static char* stringData(std.wstring* text)
     {
         char* result = (char*)text;
         if (8L <= *((uint*)text + 5))
@@ -857,35 +857,35 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static void destroyStringAllocator(std.aa* allocator)
+    internal static void destroyStringAllocator(std.string_alloc* allocator)
     {
     }
 
-    internal static void destroyVectorAllocator(std.ab* allocator)
+    internal static void destroyVectorAllocator(std.vector_alloc* allocator)
     {
     }
 
-    internal static void destroyStringBuffer(std.ad._Bxty* buffer)
+    internal static void destroyStringBuffer(std.string_val._Bxty* buffer)
     {
     }
 
-    internal static void destroyWideStringBuffer(std.ae._Bxty* buffer)
+    internal static void destroyWideStringBuffer(std.wstring_val._Bxty* buffer)
     {
     }
 
-    internal static void initializeEmptyString(std.s* text)
+    internal static void initializeEmptyString(std.wstring* text)
     {
         *((uint*)text + 4) = 0u;
         *((uint*)text + 5) = 7u;
         *(short*)text = 0;
     }
 
-    internal static uint maxNarrowStringSize(std.p* text)
+    internal static uint maxNarrowStringSize(std.@string* text)
     {
         return 2147483647u;
     }
 
-    internal static uint calculateVectorGrowth(std.u* vector, uint newSize)
+    internal static uint calculateVectorGrowth(std.wstring_vector* vector, uint newSize)
     {
         uint num = (uint)((int)(*((uint*)vector + 2) - *(uint*)vector) / 24);
         uint num2 = num >> 1;
@@ -897,7 +897,7 @@ internal unsafe partial class Module1
         return Math.Max(num3, newSize);
     }
 
-    internal static std.s* allocateStringArray(std.af* allocator, uint count)
+    internal static std.wstring* allocateStringArray(std.wstring_allocator* allocator, uint count)
     {
         uint num = count * 24u;
         void* result;
@@ -918,15 +918,15 @@ internal unsafe partial class Module1
         {
             result = null;
         }
-        return (std.s*)result;
+        return (std.wstring*)result;
     }
 
-    internal static uint maxWideStringSize(std.s* text)
+    internal static uint maxWideStringSize(std.wstring* text)
     {
         return 2147483646u;
     }
 
-    internal static char* allocateChars(std.ag* allocator, uint count)
+    internal static char* allocateChars(std.wchar_allocator* allocator, uint count)
     {
         uint num = count << 1;
         void* result;
@@ -965,7 +965,7 @@ internal unsafe partial class Module1
         return null;
     }
 
-    internal static std.s* assignString(std.s* target, std.s* source)
+    internal static std.wstring* assignString(std.wstring* target, std.wstring* source)
     {
         if (target != source)
         {
@@ -981,25 +981,25 @@ internal unsafe partial class Module1
 
     internal static void managedDestroy(FoX.ConfigurationSetManaged* configSet)
     {
-        freeRuntimeManagerHandle((bn*)configSet);
+        freeRuntimeManagerHandle((RuntimeManagerRoot*)configSet);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     internal static FoX.ConfigurationSetManaged* managedConstruct(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* other)
     {
-        allocRuntimeManagerHandle((bn*)configSet, (bn*)other);
+        allocRuntimeManagerHandle((RuntimeManagerRoot*)configSet, (RuntimeManagerRoot*)other);
         return configSet;
     }
 
     internal static FoX.ConfigurationSetManaged* managedCopy(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* other)
     {
-        allocRuntimeManagerHandle((bn*)configSet, (bn*)other);
+        allocRuntimeManagerHandle((RuntimeManagerRoot*)configSet, (RuntimeManagerRoot*)other);
         return configSet;
     }
 
     internal static FoX.ConfigurationSetManaged* managedAssign(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* other)
     {
-        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager configurationSetRuntimeManager = readRuntimeManager((bn*)other);
+        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager configurationSetRuntimeManager = readRuntimeManager((RuntimeManagerRoot*)other);
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)configSet);
         handle.Target = configurationSetRuntimeManager;
         return configSet;
@@ -1007,7 +1007,7 @@ internal unsafe partial class Module1
 
     internal static FoX.ConfigurationSetManaged* managedAssignFrom(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* rhs)
     {
-        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager configurationSetRuntimeManager = readRuntimeManager((bn*)rhs);
+        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager configurationSetRuntimeManager = readRuntimeManager((RuntimeManagerRoot*)rhs);
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)configSet);
         handle.Target = configurationSetRuntimeManager;
         return configSet;
@@ -1015,7 +1015,7 @@ internal unsafe partial class Module1
 
     internal static FoX.ConfigurationSetManaged* managedConstruct(FoX.ConfigurationSetManaged* configSet)
     {
-        allocRuntimeManagerHandle((bn*)configSet);
+        allocRuntimeManagerHandle((RuntimeManagerRoot*)configSet);
         return configSet;
     }
 
@@ -1028,7 +1028,7 @@ internal unsafe partial class Module1
         {
             if (ptr != null)
             {
-                allocRuntimeManagerHandle((bn*)ptr);
+                allocRuntimeManagerHandle((RuntimeManagerRoot*)ptr);
                 result = ptr;
             }
             else
@@ -1045,7 +1045,7 @@ internal unsafe partial class Module1
             }
         }
         FoX.ConfigurationSetManaged* configSet = result;
-        setRuntimeManager((bn*)configSet, Kofax.ConfigSetManager.ConfigurationSetRuntimeManager.GetInstance());
+        setRuntimeManager((RuntimeManagerRoot*)configSet, Kofax.ConfigSetManager.ConfigurationSetRuntimeManager.GetInstance());
         return configSet;
     }
 
@@ -1056,34 +1056,34 @@ internal unsafe partial class Module1
         delete(configSet, 4u);
     }
 
-    internal static void managedLoad(FoX.ConfigurationSetManaged* configSet, std.s* configSetPath, std.s* activeConfigSet)
+    internal static void managedLoad(FoX.ConfigurationSetManaged* configSet, std.wstring* configSetPath, std.wstring* activeConfigSet)
     {
         string text = toManagedString(configSetPath);
         string text2 = toManagedString(activeConfigSet);
-        getRuntimeManager((bn*)configSet).Load("Transformation", text, text2);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).Load("Transformation", text, text2);
     }
 
-    internal static void managedSetSettingDefault(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* defaultValue)
+    internal static void managedSetSettingDefault(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* objectName, std.wstring* propertyName, int index, std.wstring* defaultValue)
     {
         string value = toManagedString(settingGroup);
         string value2 = toManagedString(objectName);
         string value3 = toManagedString(propertyName);
         string value4 = toManagedString(defaultValue);
-        getRuntimeManager((bn*)configSet).SetSettingDefault(value, value2, value3, index, value4);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).SetSettingDefault(value, value2, value3, index, value4);
     }
 
-    internal static void managedSetSettingValue(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* newValue)
+    internal static void managedSetSettingValue(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* objectName, std.wstring* propertyName, int index, std.wstring* newValue)
     {
         string value = toManagedString(settingGroup);
         string value2 = toManagedString(objectName);
         string value3 = toManagedString(propertyName);
         string value4 = toManagedString(newValue);
-        getRuntimeManager((bn*)configSet).SetSettingValue(value, value2, value3, index, value4);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).SetSettingValue(value, value2, value3, index, value4);
     }
 
     internal static void managedSave(FoX.ConfigurationSetManaged* configSet)
     {
-        getRuntimeManager((bn*)configSet).Save();
+        getRuntimeManager((RuntimeManagerRoot*)configSet).Save();
     }
 
     internal static void managedRemoveInstances()
@@ -1091,38 +1091,38 @@ internal unsafe partial class Module1
         ConfigurationSetRuntimeManager.RemoveInstances();
     }
 
-    internal static void managedRenameObject(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* oldName, std.s* newName)
+    internal static void managedRenameObject(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* oldName, std.wstring* newName)
     {
         string value = toManagedString(settingGroup);
         string value2 = toManagedString(oldName);
         string value3 = toManagedString(newName);
-        getRuntimeManager((bn*)configSet).RenameObject(value, value2, value3);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).RenameObject(value, value2, value3);
     }
 
-    internal static void managedRenameProperty(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* oldName, std.s* newName)
+    internal static void managedRenameProperty(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* oldName, std.wstring* newName)
     {
         string value = toManagedString(settingGroup);
         string value2 = toManagedString(oldName);
         string value3 = toManagedString(newName);
-        getRuntimeManager((bn*)configSet).RenameProperty(value, value2, value3);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).RenameProperty(value, value2, value3);
     }
 
-    internal static void managedDeleteObject(FoX.ConfigurationSetManaged* configSet, std.s* settingGroup, std.s* objectName, int index)
+    internal static void managedDeleteObject(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* objectName, int index)
     {
         string groupName = toManagedString(settingGroup);
         string objectName2 = toManagedString(objectName);
-        getRuntimeManager((bn*)configSet).DeleteObject(groupName, objectName2, index);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).DeleteObject(groupName, objectName2, index);
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static ConfigurationSetRuntimeManager getRuntimeManager(bn* root)
+    internal static ConfigurationSetRuntimeManager getRuntimeManager(RuntimeManagerRoot* root)
     {
         return (ConfigurationSetRuntimeManager)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static bn* setRuntimeManager(bn* root, Kofax.ConfigSetManager.ConfigurationSetRuntimeManager manager)
+    internal static RuntimeManagerRoot* setRuntimeManager(RuntimeManagerRoot* root, Kofax.ConfigSetManager.ConfigurationSetRuntimeManager manager)
     {
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
         handle.Target = manager;
@@ -1131,14 +1131,14 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void freeRuntimeManagerHandle(bn* root)
+    internal static void freeRuntimeManagerHandle(RuntimeManagerRoot* root)
     {
         ((GCHandle)(IntPtr)(*(int*)root)).Free();
         *(int*)root = 0;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static bn* allocRuntimeManagerHandle(bn* root, bn* other)
+    internal static RuntimeManagerRoot* allocRuntimeManagerHandle(RuntimeManagerRoot* root, RuntimeManagerRoot* other)
     {
         GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)other);
         *(int*)root = (int)(IntPtr)GCHandle.Alloc(gCHandle.Target);
@@ -1147,14 +1147,14 @@ internal unsafe partial class Module1
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static bn* allocRuntimeManagerHandle(bn* root)
+    internal static RuntimeManagerRoot* allocRuntimeManagerHandle(RuntimeManagerRoot* root)
     {
         *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
         return root;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static Kofax.ConfigSetManager.ConfigurationSetRuntimeManager readRuntimeManager(bn* root)
+    internal static Kofax.ConfigSetManager.ConfigurationSetRuntimeManager readRuntimeManager(RuntimeManagerRoot* root)
     {
         return (ConfigurationSetRuntimeManager)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
@@ -1174,66 +1174,66 @@ internal unsafe partial class Module1
     internal static void adapterClose(FoX.ConfigurationSetAdapter* adapter)
     {
         managedRemoveInstances();
-        setStringSize((std.s*)((byte*)adapter + 4), 0u);
+        setStringSize((std.wstring*)((byte*)adapter + 4), 0u);
     }
 
-    internal static void adapterDeleteObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* objectName, int index)
+    internal static void adapterDeleteObject(FoX.ConfigurationSetAdapter* adapter, std.wstring* groupName, std.wstring* objectName, int index)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedDeleteObject(configSet, groupName, objectName, index);
         managedDelete(configSet);
     }
 
-    internal static void adapterDeleteObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* objectName)
+    internal static void adapterDeleteObject(FoX.ConfigurationSetAdapter* adapter, std.wstring* groupName, std.wstring* objectName)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedDeleteObject(configSet, groupName, objectName, 0);
         managedDelete(configSet);
     }
 
-    internal static void adapterRenameObject(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* oldName, std.s* newName)
+    internal static void adapterRenameObject(FoX.ConfigurationSetAdapter* adapter, std.wstring* groupName, std.wstring* oldName, std.wstring* newName)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedRenameObject(configSet, groupName, oldName, newName);
         managedDelete(configSet);
     }
 
-    internal static void adapterRenameProperty(FoX.ConfigurationSetAdapter* adapter, std.s* groupName, std.s* oldName, std.s* newName)
+    internal static void adapterRenameProperty(FoX.ConfigurationSetAdapter* adapter, std.wstring* groupName, std.wstring* oldName, std.wstring* newName)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedRenameProperty(configSet, groupName, oldName, newName);
         managedDelete(configSet);
     }
 
-    internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* newValue)
+    internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.wstring* settingGroup, std.wstring* objectName, std.wstring* propertyName, int index, std.wstring* newValue)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedSetSettingValue(configSet, settingGroup, objectName, propertyName, index, newValue);
         managedDelete(configSet);
     }
 
-    internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, std.s* newValue)
+    internal static void adapterSetSettingValue(FoX.ConfigurationSetAdapter* adapter, std.wstring* settingGroup, std.wstring* objectName, std.wstring* propertyName, std.wstring* newValue)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedSetSettingValue(configSet, settingGroup, objectName, propertyName, 0, newValue);
         managedDelete(configSet);
     }
 
-    internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, int index, std.s* defaultValue)
+    internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.wstring* settingGroup, std.wstring* objectName, std.wstring* propertyName, int index, std.wstring* defaultValue)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedSetSettingDefault(configSet, settingGroup, objectName, propertyName, index, defaultValue);
         managedDelete(configSet);
     }
 
-    internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.s* settingGroup, std.s* objectName, std.s* propertyName, std.s* defaultValue)
+    internal static void adapterSetSettingDefault(FoX.ConfigurationSetAdapter* adapter, std.wstring* settingGroup, std.wstring* objectName, std.wstring* propertyName, std.wstring* defaultValue)
     {
         FoX.ConfigurationSetManaged* configSet = managedCreate();
         managedSetSettingDefault(configSet, settingGroup, objectName, propertyName, 0, defaultValue);
         managedDelete(configSet);
     }
 
-    internal static std.s* copyStringFrom(std.s* target, std.s* _Right)
+    internal static std.wstring* copyStringFrom(std.wstring* target, std.wstring* _Right)
     {
         char* data = (char*)_Right;
         if (8L <= *((uint*)_Right + 5))
@@ -1243,7 +1243,7 @@ internal unsafe partial class Module1
         return assignChars(target, data, *((uint*)_Right + 4));
     }
 
-    internal static void setStringSize(std.s* text, uint newSize)
+    internal static void setStringSize(std.wstring* text, uint newSize)
     {
         *((uint*)text + 4) = newSize;
         char* data = (char*)text;
@@ -1254,11 +1254,11 @@ internal unsafe partial class Module1
         *(short*)(data + newSize) = 0;
     }
 
-    internal static void destroyStringStream(std.ch* stream)
+    internal static void destroyStringStream(std.stringstream* stream)
     {
-        std.ch* streamBase = (std.ch*)((byte*)stream + 104);
+        std.stringstream* streamBase = (std.stringstream*)((byte*)stream + 104);
         destroyStringStreamBuffer(streamBase);
-        destroyStreamBase((std.z*)streamBase);
+        destroyStreamBase((std.ios*)streamBase);
     }
 
     internal static FoX.eConnectionType getConnectionType(FoX.Connection* connection)
@@ -1313,8 +1313,8 @@ internal unsafe partial class Module1
 
     internal static void copyConnection(FoX.Connection* connection, FoX.Connection* pOther)
     {
-        assignString((std.s*)((byte*)connection + 16), (std.s*)((byte*)pOther + 16));
-        assignString((std.s*)((byte*)connection + 40), (std.s*)((byte*)pOther + 40));
+        assignString((std.wstring*)((byte*)connection + 16), (std.wstring*)((byte*)pOther + 16));
+        assignString((std.wstring*)((byte*)connection + 40), (std.wstring*)((byte*)pOther + 40));
         *((FoX.eConnectionType*)connection + 16) = *((FoX.eConnectionType*)pOther + 16);
     }
 
@@ -1337,7 +1337,7 @@ internal unsafe partial class Module1
         return num;
     }
 
-    internal static void setStringBuffer(std.ci* buffer, std.p* _Newstr)
+    internal static void setStringBuffer(std.stringbuf* buffer, std.@string* _Newstr)
     {
         tidyStringBuffer(buffer);
         uint size = *((uint*)_Newstr + 4);
@@ -1349,11 +1349,11 @@ internal unsafe partial class Module1
         initializeStringBuffer(buffer, data, size, *((int*)buffer + 15));
     }
 
-    internal static void swapStringBuffers(std.ci* buffer, std.ci* _Right)
+    internal static void swapStringBuffers(std.stringbuf* buffer, std.stringbuf* _Right)
     {
         if (buffer != _Right)
         {
-            swapStreamBuffers((std.y*)buffer, (std.y*)_Right);
+            swapStreamBuffers((std.streambuf*)buffer, (std.streambuf*)_Right);
             int num = *((int*)buffer + 14);
             *((int*)buffer + 14) = *((int*)_Right + 14);
             *((int*)_Right + 14) = num;
@@ -1363,7 +1363,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static sbyte* narrowStringData(std.p* text)
+    internal static sbyte* narrowStringData(std.@string* text)
     {
         sbyte* result = (sbyte*)text;
         if (16L <= *((uint*)text + 5))
@@ -1377,45 +1377,45 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static void initializeDatabaseBase(mFoX.DatabaseBase* database, std.s* connectionString)
+    internal static void initializeDatabaseBase(mFoX.DatabaseBase* database, std.wstring* connectionString)
     {
     }
 
-    internal static void setWrapperConnectionString(mFoX.DatabaseWrapper* wrapper, std.s* connectionString)
+    internal static void setWrapperConnectionString(mFoX.DatabaseWrapper* wrapper, std.wstring* connectionString)
     {
         setConnectionString(*(mFoX.DatabaseBase**)((byte*)wrapper + 8), connectionString);
     }
 
-    internal static void decodePassword(std.s* password)
+    internal static void decodePassword(std.wstring* password)
     {
         decryptPassword(password);
     }
 
-    internal static void encodePassword(std.s* password)
+    internal static void encodePassword(std.wstring* password)
     {
         encryptPassword(password);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool getLastError(std.s* errorMessage)
+    internal static bool getLastError(std.wstring* errorMessage)
     {
         return getLastSystemError(errorMessage);
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void freeStringHandle(ew* root)
+    internal static void freeStringHandle(StringRoot* root)
     {
         ((GCHandle)(IntPtr)(*(int*)root)).Free();
         *(int*)root = 0;
     }
 
-    internal static void destroyColumnVector(std.ev* vector)
+    internal static void destroyColumnVector(std.column_vector* vector)
     {
         freeVectorStorage(vector);
     }
 
-    internal static void destroyColumnRange(std.ev* vector, mFoX.TableColumn** first, mFoX.TableColumn** last)
+    internal static void destroyColumnRange(std.column_vector* vector, mFoX.TableColumn** first, mFoX.TableColumn** last)
     {
     }
 
@@ -1441,7 +1441,7 @@ internal unsafe partial class Module1
         return checkTable(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8));
     }
 
-    internal static void setTableConnectionString(mFoX.DatabaseTableWrapper* wrapper, std.s* connectionString)
+    internal static void setTableConnectionString(mFoX.DatabaseTableWrapper* wrapper, std.wstring* connectionString)
     {
         setTableDatabaseConnectionString(*(mFoX.DatabaseTableBase**)((byte*)wrapper + 8), connectionString);
     }
@@ -1456,7 +1456,7 @@ internal unsafe partial class Module1
         return mFoX.eSQLFamily.ORACLE;
     }
 
-    internal static mFoX.DatabaseBase* createDatabase(std.s* connectionString, mFoX.eConnectionType connectionType)
+    internal static mFoX.DatabaseBase* createDatabase(std.wstring* connectionString, mFoX.eConnectionType connectionType)
     {
         mFoX.DatabaseBase* result = null;
         if (connectionType == mFoX.eConnectionType.eSQL)
@@ -1524,20 +1524,20 @@ internal unsafe partial class Module1
                 data = *(char**)connectionString;
             }
             string value = new string(data);
-            setHandleString((ew*)((byte*)result + 4), value);
+            setHandleString((StringRoot*)((byte*)result + 4), value);
             *(mFoX.eConnectionType*)((byte*)result + 8) = connectionType;
         }
         return result;
     }
 
-    internal static void setConnectionString(mFoX.DatabaseBase* database, std.s* connectionString)
+    internal static void setConnectionString(mFoX.DatabaseBase* database, std.wstring* connectionString)
     {
         char* data = (char*)connectionString;
         if (8L <= *((uint*)connectionString + 5))
         {
             data = *(char**)connectionString;
         }
-        setHandleString((ew*)((byte*)database + 4), new string(data));
+        setHandleString((StringRoot*)((byte*)database + 4), new string(data));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1546,7 +1546,7 @@ internal unsafe partial class Module1
         return getDatabaseConnection(database).State == ConnectionState.Open;
     }
 
-    internal static void encryptPassword(std.s* password)
+    internal static void encryptPassword(std.wstring* password)
     {
         char* data = (char*)password;
         if (8L <= *((uint*)password + 5))
@@ -1569,7 +1569,7 @@ internal unsafe partial class Module1
         dESCryptoServiceProvider.Clear();
     }
 
-    internal static void decryptPassword(std.s* password)
+    internal static void decryptPassword(std.wstring* password)
     {
         char* data = (char*)password;
         if (8L <= *((uint*)password + 5))
@@ -1590,7 +1590,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static ey* setOracleConnection(ey* root, OracleConnection connection)
+    internal static OracleConnectionRoot* setOracleConnection(OracleConnectionRoot* root, OracleConnection connection)
     {
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
         handle.Target = connection;
@@ -1599,7 +1599,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void freeOracleConnectionHandle(ey* root)
+    internal static void freeOracleConnectionHandle(OracleConnectionRoot* root)
     {
         ((GCHandle)(IntPtr)(*(int*)root)).Free();
         *(int*)root = 0;
@@ -1607,7 +1607,7 @@ internal unsafe partial class Module1
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static ey* allocOracleConnectionHandle(ey* root)
+    internal static OracleConnectionRoot* allocOracleConnectionHandle(OracleConnectionRoot* root)
     {
         *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
         return root;
@@ -1615,7 +1615,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static ez* setOdbcConnection(ez* root, OdbcConnection connection)
+    internal static OdbcConnectionRoot* setOdbcConnection(OdbcConnectionRoot* root, OdbcConnection connection)
     {
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
         handle.Target = connection;
@@ -1624,7 +1624,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void freeOdbcConnectionHandle(ez* root)
+    internal static void freeOdbcConnectionHandle(OdbcConnectionRoot* root)
     {
         ((GCHandle)(IntPtr)(*(int*)root)).Free();
         *(int*)root = 0;
@@ -1632,7 +1632,7 @@ internal unsafe partial class Module1
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static ez* allocOdbcConnectionHandle(ez* root)
+    internal static OdbcConnectionRoot* allocOdbcConnectionHandle(OdbcConnectionRoot* root)
     {
         *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
         return root;
@@ -1640,7 +1640,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static fa* setSqlConnection(fa* root, SqlConnection connection)
+    internal static SqlConnectionRoot* setSqlConnection(SqlConnectionRoot* root, SqlConnection connection)
     {
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
         handle.Target = connection;
@@ -1649,7 +1649,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void freeSqlConnectionHandle(fa* root)
+    internal static void freeSqlConnectionHandle(SqlConnectionRoot* root)
     {
         ((GCHandle)(IntPtr)(*(int*)root)).Free();
         *(int*)root = 0;
@@ -1657,21 +1657,21 @@ internal unsafe partial class Module1
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static fa* allocSqlConnectionHandle(fa* root)
+    internal static SqlConnectionRoot* allocSqlConnectionHandle(SqlConnectionRoot* root)
     {
         *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
         return root;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static string getHandleString(ew* root)
+    internal static string getHandleString(StringRoot* root)
     {
         return (string)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static ew* setHandleString(ew* root, string value)
+    internal static StringRoot* setHandleString(StringRoot* root, string value)
     {
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
         handle.Target = value;
@@ -1680,13 +1680,13 @@ internal unsafe partial class Module1
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static ew* allocStringHandle(ew* root)
+    internal static StringRoot* allocStringHandle(StringRoot* root)
     {
         *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
         return root;
     }
 
-    internal static void getColumnInfo(mFoX.DatabaseTableBase* table, int index, std.s* name, int* type)
+    internal static void getColumnInfo(mFoX.DatabaseTableBase* table, int index, std.wstring* name, int* type)
     {
     }
 
@@ -1697,7 +1697,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool allocateColumnVector(std.ev* vector, uint newCapacity)
+    internal static bool allocateColumnVector(std.column_vector* vector, uint newCapacity)
     {
         *(uint*)vector = 0u;
         *((uint*)vector + 1) = 0u;
@@ -1710,14 +1710,14 @@ internal unsafe partial class Module1
         {
             throwVectorTooLong();
         }
-        mFoX.TableColumn** ptr = allocateColumnArray((std.ex*)vector, newCapacity);
+        mFoX.TableColumn** ptr = allocateColumnArray((std.column_allocator*)vector, newCapacity);
         *(uint*)vector = (uint)ptr;
         *((uint*)vector + 1) = (uint)ptr;
         *((uint*)vector + 2) = (uint)((int)newCapacity * 4 + (nint)ptr);
         return true;
     }
 
-    internal static mFoX.TableColumn** allocateColumnArray(std.ex* allocator, uint count)
+    internal static mFoX.TableColumn** allocateColumnArray(std.column_allocator* allocator, uint count)
     {
         uint num = count << 2;
         void* result;
@@ -1741,7 +1741,7 @@ internal unsafe partial class Module1
         return (mFoX.TableColumn**)result;
     }
 
-    internal static mFoX.TableColumn** moveColumns(mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest, std.ex* allocator)
+    internal static mFoX.TableColumn** moveColumns(mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest, std.column_allocator* allocator)
     {
         uint num = (uint)((int)_Last - (nint)_First);
         memmove(_Dest, _First, num);
@@ -1824,7 +1824,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool stringEquals(std.s* _Left, char* _Ptr)
+    internal static bool stringEquals(std.wstring* _Left, char* _Ptr)
     {
         char* ptr = _Ptr;
         if (*(short*)_Ptr != 0)
@@ -1868,20 +1868,20 @@ internal unsafe partial class Module1
         try
         {
             mFoX.DatabaseODBC* ptr = (mFoX.DatabaseODBC*)((byte*)database + 36);
-            if (getOdbcConnection((ez*)ptr).State == ConnectionState.Open)
+            if (getOdbcConnection((OdbcConnectionRoot*)ptr).State == ConnectionState.Open)
             {
-                getOdbcConnection((ez*)ptr).Close();
+                getOdbcConnection((OdbcConnectionRoot*)ptr).Close();
             }
         }
         catch (Exception ex)
         {
             if (ex.InnerException != null)
             {
-                toNativeString(ex.Message + " [DatabaseODBC::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseODBC::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.wstring*)((byte*)database + 12));
             }
             else
             {
-                toNativeString(ex.Message + " [DatabaseODBC::CloseConnection]", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseODBC::CloseConnection]", (std.wstring*)((byte*)database + 12));
             }
         }
     }
@@ -1890,7 +1890,7 @@ internal unsafe partial class Module1
     internal static bool odbcTableExists(mFoX.DatabaseODBC* database, string SCHEMA, string tableName)
     {
         bool result = false;
-        DataTable dataTable = getOdbcConnection((ez*)database + 9).GetSchema(SCHEMA);
+        DataTable dataTable = getOdbcConnection((OdbcConnectionRoot*)database + 9).GetSchema(SCHEMA);
         string filter = "TABLE_NAME = '" + tableName.Replace("'", "''") + "'";
         DataRow[] array = dataTable.Select(filter);
         if (array.Length > 1)
@@ -1909,19 +1909,19 @@ internal unsafe partial class Module1
     internal static mFoX.eSQLFamily getOdbcSqlFamily(mFoX.DatabaseODBC* database)
     {
         mFoX.DatabaseODBC* ptr = (mFoX.DatabaseODBC*)((byte*)database + 36);
-        if (getOdbcConnection((ez*)ptr).Driver.ToUpper().Contains("ORA"))
+        if (getOdbcConnection((OdbcConnectionRoot*)ptr).Driver.ToUpper().Contains("ORA"))
         {
             return mFoX.eSQLFamily.ORACLE;
         }
-        if (getOdbcConnection((ez*)ptr).Driver.ToUpper().Contains("ORCL"))
+        if (getOdbcConnection((OdbcConnectionRoot*)ptr).Driver.ToUpper().Contains("ORCL"))
         {
             return mFoX.eSQLFamily.ORACLE;
         }
-        if (getOdbcConnection((ez*)ptr).Driver.ToUpper().Contains("MY"))
+        if (getOdbcConnection((OdbcConnectionRoot*)ptr).Driver.ToUpper().Contains("MY"))
         {
             return mFoX.eSQLFamily.MYSQL;
         }
-        if (getOdbcConnection((ez*)ptr).Driver.ToUpper().Contains("PSQL"))
+        if (getOdbcConnection((OdbcConnectionRoot*)ptr).Driver.ToUpper().Contains("PSQL"))
         {
             return mFoX.eSQLFamily.MYSQL;
         }
@@ -1945,18 +1945,18 @@ internal unsafe partial class Module1
         {
             restrictionValues[2] = tableName;
         }
-        return getOdbcConnection((ez*)database + 9).GetSchema("Columns", restrictionValues);
+        return getOdbcConnection((OdbcConnectionRoot*)database + 9).GetSchema("Columns", restrictionValues);
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static DataRow[] getRows(fc* root)
+    internal static DataRow[] getRows(DataRowsRoot* root)
     {
         return (DataRow[])((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static fc* setRows(fc* root, DataRow[] rows)
+    internal static DataRowsRoot* setRows(DataRowsRoot* root, DataRow[] rows)
     {
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)root);
         handle.Target = rows;
@@ -1965,7 +1965,7 @@ internal unsafe partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void freeRowsHandle(fc* root)
+    internal static void freeRowsHandle(DataRowsRoot* root)
     {
         ((GCHandle)(IntPtr)(*(int*)root)).Free();
         *(int*)root = 0;
@@ -1973,20 +1973,20 @@ internal unsafe partial class Module1
 
     [System.Security.SecuritySafeCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static fc* allocRowsHandle(fc* root)
+    internal static DataRowsRoot* allocRowsHandle(DataRowsRoot* root)
     {
         *(int*)root = (int)(IntPtr)GCHandle.Alloc(null);
         return root;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static OdbcConnection getOdbcConnection(ez* root)
+    internal static OdbcConnection getOdbcConnection(OdbcConnectionRoot* root)
     {
         return (OdbcConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static OdbcConnection readOdbcConnection(ez* root)
+    internal static OdbcConnection readOdbcConnection(OdbcConnectionRoot* root)
     {
         return (OdbcConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
@@ -1996,20 +1996,20 @@ internal unsafe partial class Module1
         try
         {
             mFoX.DatabaseSQL* ptr = (mFoX.DatabaseSQL*)((byte*)database + 36);
-            if (getSqlConnection((fa*)ptr).State == ConnectionState.Open)
+            if (getSqlConnection((SqlConnectionRoot*)ptr).State == ConnectionState.Open)
             {
-                getSqlConnection((fa*)ptr).Close();
+                getSqlConnection((SqlConnectionRoot*)ptr).Close();
             }
         }
         catch (Exception ex)
         {
             if (ex.InnerException != null)
             {
-                toNativeString(ex.Message + " [DatabaseSQL::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseSQL::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.wstring*)((byte*)database + 12));
             }
             else
             {
-                toNativeString(ex.Message + " [DatabaseSQL::CloseConnection]", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseSQL::CloseConnection]", (std.wstring*)((byte*)database + 12));
             }
         }
     }
@@ -2031,17 +2031,17 @@ internal unsafe partial class Module1
         {
             restrictionValues[2] = tableName;
         }
-        return getSqlConnection((fa*)database + 9).GetSchema("Columns", restrictionValues);
+        return getSqlConnection((SqlConnectionRoot*)database + 9).GetSchema("Columns", restrictionValues);
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static SqlConnection getSqlConnection(fa* root)
+    internal static SqlConnection getSqlConnection(SqlConnectionRoot* root)
     {
         return (SqlConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static SqlConnection readSqlConnection(fa* root)
+    internal static SqlConnection readSqlConnection(SqlConnectionRoot* root)
     {
         return (SqlConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
@@ -2051,20 +2051,20 @@ internal unsafe partial class Module1
         try
         {
             mFoX.DatabaseORA* ptr = (mFoX.DatabaseORA*)((byte*)database + 36);
-            if (getOracleConnection((ey*)ptr).State == ConnectionState.Open)
+            if (getOracleConnection((OracleConnectionRoot*)ptr).State == ConnectionState.Open)
             {
-                getOracleConnection((ey*)ptr).Close();
+                getOracleConnection((OracleConnectionRoot*)ptr).Close();
             }
         }
         catch (Exception ex)
         {
             if (ex.InnerException != null)
             {
-                toNativeString(ex.Message + " [DatabaseORA::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseORA::CloseConnection] (Inner exception: " + ex.InnerException.Message + ")", (std.wstring*)((byte*)database + 12));
             }
             else
             {
-                toNativeString(ex.Message + " [DatabaseORA::CloseConnection]", (std.s*)((byte*)database + 12));
+                toNativeString(ex.Message + " [DatabaseORA::CloseConnection]", (std.wstring*)((byte*)database + 12));
             }
         }
     }
@@ -2073,7 +2073,7 @@ internal unsafe partial class Module1
     {
         DataTable result = new DataTable();
         OracleCommand selectCommand = new OracleCommand(sql);
-        selectCommand.Connection = readOracleConnection((ey*)database + 9);
+        selectCommand.Connection = readOracleConnection((OracleConnectionRoot*)database + 9);
         new OracleDataAdapter(selectCommand).Fill(result);
         return result;
     }
@@ -2087,7 +2087,7 @@ internal unsafe partial class Module1
         if (!tableName.Contains("."))
         {
             text = FILTER + " = '" + tableName.Replace("'", "''") + "' ";
-            dataTable = getOracleConnection((ey*)database + 9).GetSchema(SCHEMA);
+            dataTable = getOracleConnection((OracleConnectionRoot*)database + 9).GetSchema(SCHEMA);
         }
         else
         {
@@ -2095,7 +2095,7 @@ internal unsafe partial class Module1
             string text4 = tableName.Split('.')[1].Replace("\"", "");
             text = FILTER + " = '" + text4.Replace("'", "''") + "' ";
             restrictionValues = new string[1] { text3 };
-            dataTable = getOracleConnection((ey*)database + 9).GetSchema(SCHEMA, restrictionValues);
+            dataTable = getOracleConnection((OracleConnectionRoot*)database + 9).GetSchema(SCHEMA, restrictionValues);
         }
         dataTable.CaseSensitive = true;
         DataRow[] array = dataTable.Select(text);
@@ -2108,13 +2108,13 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static OracleConnection getOracleConnection(ey* root)
+    internal static OracleConnection getOracleConnection(OracleConnectionRoot* root)
     {
         return (OracleConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static OracleConnection readOracleConnection(ey* root)
+    internal static OracleConnection readOracleConnection(OracleConnectionRoot* root)
     {
         return (OracleConnection)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
@@ -2124,7 +2124,7 @@ internal unsafe partial class Module1
         destroyTableBase((mFoX.DatabaseTableBase*)table);
     }
 
-    internal static uint calculateColumnGrowth(std.ev* vector, uint newSize)
+    internal static uint calculateColumnGrowth(std.column_vector* vector, uint newSize)
     {
         uint num = (uint)((int)(*((uint*)vector + 2) - *(uint*)vector) >> 2);
         uint num2 = num >> 1;
@@ -2136,12 +2136,12 @@ internal unsafe partial class Module1
         return Math.Max(num2, newSize);
     }
 
-    internal static void moveColumnRange(std.ev* vector, mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest)
+    internal static void moveColumnRange(std.column_vector* vector, mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest)
     {
-        moveColumnsWith(_First, _Last, _Dest, (std.ex*)vector);
+        moveColumnsWith(_First, _Last, _Dest, (std.column_allocator*)vector);
     }
 
-    internal static mFoX.TableColumn** moveColumnsWith(mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest, std.ex* allocator)
+    internal static mFoX.TableColumn** moveColumnsWith(mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest, std.column_allocator* allocator)
     {
         uint num = (uint)((int)_Last - (nint)_First);
         memmove(_Dest, _First, num);
@@ -2159,29 +2159,29 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static string readHandleString(ew* root)
+    internal static string readHandleString(StringRoot* root)
     {
         return (string)((GCHandle)(IntPtr)(*(int*)root)).Target;
     }
 
     internal static void throwNestedModuleLoadException(Exception innerException, Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
     internal static void throwModuleLoadException(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
     internal static void throwModuleLoadException(string errorMessage, Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void addUninitializeHandler(EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     [System.Security.SecuritySafeCritical]
@@ -2241,36 +2241,36 @@ internal unsafe partial class Module1
 
     internal static void resetAppDomainProgress()
     {
-        appDomainProgress = b.Progress.NotStarted;
+        appDomainProgress = CrtImplementationDetails.Progress.NotStarted;
     }
 
     internal static void resetProcessProgress()
     {
-        processProgress = b.Progress.NotStarted;
+        processProgress = CrtImplementationDetails.Progress.NotStarted;
     }
 
     internal static void resetVtableProgress()
     {
-        vtableProgress = b.Progress.NotStarted;
+        vtableProgress = CrtImplementationDetails.Progress.NotStarted;
     }
 
     internal static void resetNativeProgress()
     {
-        nativeProgress = b.Progress.NotStarted;
+        nativeProgress = CrtImplementationDetails.Progress.NotStarted;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static void initializeDefaultDomain(b.LanguageSupport* support)
+    internal static void initializeDefaultDomain(CrtImplementationDetails.LanguageSupport* support)
     {
-        setHandleString((ew*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        setHandleString((StringRoot*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         enterDefaultDomain();
     }
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static void registerUnloadHandler(b.LanguageSupport* support)
+    internal static void registerUnloadHandler(CrtImplementationDetails.LanguageSupport* support)
     {
-        setHandleString((ew*)support, "The C++ module failed to load during registration for the unload events.\n");
+        setHandleString((StringRoot*)support, "The C++ module failed to load during registration for the unload events.\n");
         addUninitializeHandler(onDomainUnload);
     }
 
@@ -2317,7 +2317,7 @@ internal unsafe partial class Module1
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static void cleanupAfterFailure(b.LanguageSupport* support, Exception innerException)
+    internal static void cleanupAfterFailure(CrtImplementationDetails.LanguageSupport* support, Exception innerException)
     {
         try
         {
@@ -2339,28 +2339,28 @@ internal unsafe partial class Module1
     }
 
     [System.Security.SecurityCritical]
-    internal static b.LanguageSupport* constructLanguageSupport(b.LanguageSupport* support)
+    internal static CrtImplementationDetails.LanguageSupport* constructLanguageSupport(CrtImplementationDetails.LanguageSupport* support)
     {
-        allocStringHandle((ew*)support);
+        allocStringHandle((StringRoot*)support);
         return support;
     }
 
     [System.Security.SecurityCritical]
-    internal static void destroyLanguageSupport(b.LanguageSupport* support)
+    internal static void destroyLanguageSupport(CrtImplementationDetails.LanguageSupport* support)
     {
-        freeStringHandle((ew*)support);
+        freeStringHandle((StringRoot*)support);
     }
 
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static void initializeLanguageSupport(b.LanguageSupport* support)
+    internal static void initializeLanguageSupport(CrtImplementationDetails.LanguageSupport* support)
     {
         bool flag = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            setHandleString((ew*)support, "The C++ module failed to load.\n");
+            setHandleString((StringRoot*)support, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -2378,7 +2378,7 @@ internal unsafe partial class Module1
             {
                 cleanupAfterFailure(support, ex);
             }
-            throwModuleLoadException(getHandleString((ew*)support), ex);
+            throwModuleLoadException(getHandleString((StringRoot*)support), ex);
         }
         catch
         {
@@ -2386,7 +2386,7 @@ internal unsafe partial class Module1
             {
                 cleanupAfterFailure(support, null);
             }
-            throwModuleLoadException(getHandleString((ew*)support), (Exception)null);
+            throwModuleLoadException(getHandleString((StringRoot*)support), (Exception)null);
         }
     }
 
@@ -2591,7 +2591,7 @@ internal unsafe partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static ModuleHandle getModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [System.Diagnostics.DebuggerStepThrough]

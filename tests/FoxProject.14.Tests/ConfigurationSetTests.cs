@@ -13,9 +13,9 @@ public unsafe class ConfigurationSetTests
         string folder = Path.Combine(Path.GetTempPath(), "foxproject-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         FoX.ConfigurationSetAdapter* adapter = (FoX.ConfigurationSetAdapter*)Native.Zeroed(28);
-        Module1.initializeEmptyString((std.s*)((byte*)adapter + 4));
-        Module1.toNativeString("Invoices", (std.s*)((byte*)adapter + 4));
-        std.s* group = Native.String("Fields");
+        Module1.initializeEmptyString((std.wstring*)((byte*)adapter + 4));
+        Module1.toNativeString("Invoices", (std.wstring*)((byte*)adapter + 4));
+        std.wstring* group = Native.String("Fields");
 
         WeakReference manager = load(folder);
         Module1.adapterSetSettingValue(adapter, group, Native.String("Total"), Native.String("Width"), 2, Native.String("10"));
@@ -27,7 +27,7 @@ public unsafe class ConfigurationSetTests
         Module1.adapterDeleteObject(adapter, group, Native.String("Date"));
         Module1.adapterSave(adapter);
         Module1.adapterClose(adapter);
-        Assert.Equal("", Module1.toManagedString((std.s*)((byte*)adapter + 4)));
+        Assert.Equal("", Module1.toManagedString((std.wstring*)((byte*)adapter + 4)));
         GC.Collect();
         GC.WaitForPendingFinalizers();
         Assert.False(manager.IsAlive);
@@ -56,7 +56,7 @@ public unsafe class ConfigurationSetTests
     {
         FoX.ConfigurationSetManaged* configSet = Module1.managedCreate();
         Module1.managedLoad(configSet, Native.String(folder), Native.String("Invoices"));
-        WeakReference manager = new WeakReference(Module1.getRuntimeManager((bn*)configSet));
+        WeakReference manager = new WeakReference(Module1.getRuntimeManager((RuntimeManagerRoot*)configSet));
         Module1.managedDelete(configSet);
         return manager;
     }

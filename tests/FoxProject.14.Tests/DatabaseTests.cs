@@ -12,7 +12,7 @@ public unsafe class DatabaseTests
         Assert.Equal(FoX.eInitializationState.INITIALIZED_SUCCESS, Module1.getInitializationState(connection));
         mFoX.DatabaseBase* database = Native.Database(connection);
         Assert.True(Module1.isDatabaseOpen(database));
-        Assert.Equal("", Module1.toManagedString((std.s*)((byte*)database + 12)));
+        Assert.Equal("", Module1.toManagedString((std.wstring*)((byte*)database + 12)));
 
         Module1.releaseConnection(connection);
         Assert.Equal(FoX.eInitializationState.NOT_INITIALIZED, Module1.getInitializationState(connection));
@@ -27,8 +27,8 @@ public unsafe class DatabaseTests
         Assert.Equal(FoX.eInitializationState.INITIALIZED_FAILED, Module1.getInitializationState(connection));
         mFoX.DatabaseBase* database = Native.Database(connection);
         Assert.False(Module1.isDatabaseOpen(database));
-        Assert.EndsWith("[DatabaseODBC::OpenConnection]", Module1.toManagedString((std.s*)((byte*)database + 12)));
-        std.s* systemError = Native.String("");
+        Assert.EndsWith("[DatabaseODBC::OpenConnection]", Module1.toManagedString((std.wstring*)((byte*)database + 12)));
+        std.wstring* systemError = Native.String("");
         Assert.True(Module1.getLastError(systemError));
         Assert.NotEqual("", Module1.toManagedString(systemError));
 
@@ -45,7 +45,7 @@ public unsafe class DatabaseTests
         FoX.Connection* connection = Native.Connection(FoX.eConnectionType.eSQL, "Server=localhost,1;Database=foxproject;User ID=foxproject;Password=foxproject;Connect Timeout=2");
         Assert.False(Module1.initializeConnection(connection));
         Assert.Equal(FoX.eInitializationState.INITIALIZED_FAILED, Module1.getInitializationState(connection));
-        Assert.Contains("[DatabaseSQL::OpenConnection]", Module1.toManagedString((std.s*)((byte*)Native.Database(connection) + 12)));
+        Assert.Contains("[DatabaseSQL::OpenConnection]", Module1.toManagedString((std.wstring*)((byte*)Native.Database(connection) + 12)));
     }
 
     [Fact]
@@ -55,8 +55,8 @@ public unsafe class DatabaseTests
         FoX.Connection* copy = Native.Connection(FoX.eConnectionType.eODBC, "");
         Module1.copyConnection(copy, source);
         Assert.Equal(FoX.eConnectionType.eORA, Module1.getConnectionType(copy));
-        Assert.Equal("eORA", Module1.toManagedString((std.s*)((byte*)copy + 16)));
-        Assert.Equal(Native.OdbcConnectionString, Module1.toManagedString((std.s*)((byte*)copy + 40)));
+        Assert.Equal("eORA", Module1.toManagedString((std.wstring*)((byte*)copy + 16)));
+        Assert.Equal(Native.OdbcConnectionString, Module1.toManagedString((std.wstring*)((byte*)copy + 40)));
     }
 
     [Fact]
@@ -115,13 +115,13 @@ public unsafe class DatabaseTests
         Assert.False(Module1.isTableWrapperOpen(wrapper));
 
         Module1.setTableConnectionString(wrapper, Native.String("Driver={PostgreSQL Unicode};Server=localhost"));
-        Assert.Equal("Driver={PostgreSQL Unicode};Server=localhost", Module1.getHandleString((ew*)((byte*)Native.Database(connection) + 4)));
+        Assert.Equal("Driver={PostgreSQL Unicode};Server=localhost", Module1.getHandleString((StringRoot*)((byte*)Native.Database(connection) + 4)));
     }
 
     [Fact]
     public void PasswordIsEncodedAndDecodedBack()
     {
-        std.s* password = Native.String("s3cret-Passw0rd");
+        std.wstring* password = Native.String("s3cret-Passw0rd");
         Module1.encodePassword(password);
         Assert.NotEqual("s3cret-Passw0rd", Module1.toManagedString(password));
         Module1.decodePassword(password);

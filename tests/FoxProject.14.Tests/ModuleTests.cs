@@ -8,8 +8,8 @@ public unsafe class ModuleTests
     public void FirstUseStartsTheModuleAndDomainUnloadRunsTheExitListOnce()
     {
         Assert.Equal(1, Module1.initializedFlag);
-        Assert.Equal(b.Progress.Finished, Module1.processProgress);
-        Assert.Equal(b.Progress.Finished, Module1.appDomainProgress);
+        Assert.Equal(CrtImplementationDetails.Progress.Finished, Module1.processProgress);
+        Assert.Equal(CrtImplementationDetails.Progress.Finished, Module1.appDomainProgress);
         void** begin = (void**)Module1.DecodePointer(Module1.__onexitbegin_m);
         void** end = (void**)Module1.DecodePointer(Module1.__onexitend_m);
         Assert.Equal(1, end - begin);
@@ -29,7 +29,7 @@ public unsafe class ModuleTests
     [Fact]
     public void ManagedStringsAreAssignedInlineOrOnTheHeap()
     {
-        std.s* text = Native.String("short");
+        std.wstring* text = Native.String("short");
         Assert.Equal(7u, *((uint*)text + 5));
         Assert.Equal("short", Module1.toManagedString(text));
         foreach (string value in new[] { "longer than seven", "longer still than the first long one", "tiny" })
@@ -43,7 +43,7 @@ public unsafe class ModuleTests
     [Fact]
     public void StringEqualsComparesSizeAndCharacters()
     {
-        std.s* text = Native.String("configuration");
+        std.wstring* text = Native.String("configuration");
         fixed (char* same = "configuration", prefix = "config", other = "configuratioN")
         {
             Assert.True(Module1.stringEquals(text, same));

@@ -9,9 +9,9 @@ internal static unsafe class Native
         ?? "Driver={PostgreSQL Unicode};Server=localhost;Port=5432;Database=foxproject;Uid=foxproject;Pwd=foxproject;";
 
     // A std::wstring holding value, made in place or, with no place, in new memory.
-    internal static std.s* String(string value, void* place = null)
+    internal static std.wstring* String(string value, void* place = null)
     {
-        std.s* text = (std.s*)(place != null ? place : Zeroed(24));
+        std.wstring* text = (std.wstring*)(place != null ? place : Zeroed(24));
         Module1.initializeEmptyString(text);
         Module1.toNativeString(value, text);
         return text;
@@ -49,7 +49,7 @@ internal static unsafe class Native
             for (int column = 0; column < pairs.Length; column++)
             {
                 byte* item = (*(byte***)(columns + 8))[column];
-                pairs[column] = Module1.toManagedString((std.s*)item) + "=" + Module1.toManagedString((std.s*)(item + 24));
+                pairs[column] = Module1.toManagedString((std.wstring*)item) + "=" + Module1.toManagedString((std.wstring*)(item + 24));
             }
             rows[row] = string.Join(" ", pairs);
         }
