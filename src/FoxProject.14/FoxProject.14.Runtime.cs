@@ -176,8 +176,8 @@ internal unsafe partial class Module1
         }
         else
         {
-            GCHandle gCHandle = (GCHandle)handle;
-            gCHandle.Target = value;
+            GCHandle lockObjectHandle = (GCHandle)handle;
+            lockObjectHandle.Target = value;
         }
     }
 

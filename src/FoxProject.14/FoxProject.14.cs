@@ -785,12 +785,12 @@ internal unsafe partial class Module1
             string text = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "..");
             foreach (string item in new List<string> { "Configuration\\Kofax.ConfigSetManager\\bin", "ExtLibs\\Kofax\\KSMS_Interfaces" })
             {
-                string text2 = Path.Combine(Path.Combine(text, item), args.Name.Substring(0, args.Name.IndexOf(",")) + ".dll");
-                if (File.Exists(text2))
+                string assemblyPath = Path.Combine(Path.Combine(text, item), args.Name.Substring(0, args.Name.IndexOf(",")) + ".dll");
+                if (File.Exists(assemblyPath))
                 {
                     try
                     {
-                        return Assembly.LoadFrom(text2);
+                        return Assembly.LoadFrom(assemblyPath);
                     }
                     catch (Exception)
                     {
@@ -888,13 +888,13 @@ internal unsafe partial class Module1
     internal static uint calculateVectorGrowth(std.wstring_vector* vector, uint newSize)
     {
         uint num = (uint)((int)(*((uint*)vector + 2) - *(uint*)vector) / 24);
-        uint num2 = num >> 1;
-        if (num > 178956970 - num2)
+        uint growth = num >> 1;
+        if (num > 178956970 - growth)
         {
             return newSize;
         }
-        uint num3 = num2 + num;
-        return Math.Max(num3, newSize);
+        uint grownCapacity = growth + num;
+        return Math.Max(grownCapacity, newSize);
     }
 
     internal static std.wstring* allocateStringArray(std.wstring_allocator* allocator, uint count)
@@ -999,17 +999,17 @@ internal unsafe partial class Module1
 
     internal static FoX.ConfigurationSetManaged* managedAssign(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* other)
     {
-        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager configurationSetRuntimeManager = readRuntimeManager((RuntimeManagerRoot*)other);
+        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager runtimeManager = readRuntimeManager((RuntimeManagerRoot*)other);
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)configSet);
-        handle.Target = configurationSetRuntimeManager;
+        handle.Target = runtimeManager;
         return configSet;
     }
 
     internal static FoX.ConfigurationSetManaged* managedAssignFrom(FoX.ConfigurationSetManaged* configSet, FoX.ConfigurationSetManaged* rhs)
     {
-        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager configurationSetRuntimeManager = readRuntimeManager((RuntimeManagerRoot*)rhs);
+        Kofax.ConfigSetManager.ConfigurationSetRuntimeManager runtimeManager = readRuntimeManager((RuntimeManagerRoot*)rhs);
         GCHandle handle = (GCHandle)(IntPtr)(*(int*)configSet);
-        handle.Target = configurationSetRuntimeManager;
+        handle.Target = runtimeManager;
         return configSet;
     }
 
@@ -1059,26 +1059,26 @@ internal unsafe partial class Module1
     internal static void managedLoad(FoX.ConfigurationSetManaged* configSet, std.wstring* configSetPath, std.wstring* activeConfigSet)
     {
         string text = toManagedString(configSetPath);
-        string text2 = toManagedString(activeConfigSet);
-        getRuntimeManager((RuntimeManagerRoot*)configSet).Load("Transformation", text, text2);
+        string activeSetName = toManagedString(activeConfigSet);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).Load("Transformation", text, activeSetName);
     }
 
     internal static void managedSetSettingDefault(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* objectName, std.wstring* propertyName, int index, std.wstring* defaultValue)
     {
-        string value = toManagedString(settingGroup);
-        string value2 = toManagedString(objectName);
-        string value3 = toManagedString(propertyName);
-        string value4 = toManagedString(defaultValue);
-        getRuntimeManager((RuntimeManagerRoot*)configSet).SetSettingDefault(value, value2, value3, index, value4);
+        string groupText = toManagedString(settingGroup);
+        string objectText = toManagedString(objectName);
+        string propertyText = toManagedString(propertyName);
+        string valueText = toManagedString(defaultValue);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).SetSettingDefault(groupText, objectText, propertyText, index, valueText);
     }
 
     internal static void managedSetSettingValue(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* objectName, std.wstring* propertyName, int index, std.wstring* newValue)
     {
-        string value = toManagedString(settingGroup);
-        string value2 = toManagedString(objectName);
-        string value3 = toManagedString(propertyName);
-        string value4 = toManagedString(newValue);
-        getRuntimeManager((RuntimeManagerRoot*)configSet).SetSettingValue(value, value2, value3, index, value4);
+        string groupText = toManagedString(settingGroup);
+        string objectText = toManagedString(objectName);
+        string propertyText = toManagedString(propertyName);
+        string valueText = toManagedString(newValue);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).SetSettingValue(groupText, objectText, propertyText, index, valueText);
     }
 
     internal static void managedSave(FoX.ConfigurationSetManaged* configSet)
@@ -1093,25 +1093,25 @@ internal unsafe partial class Module1
 
     internal static void managedRenameObject(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* oldName, std.wstring* newName)
     {
-        string value = toManagedString(settingGroup);
-        string value2 = toManagedString(oldName);
-        string value3 = toManagedString(newName);
-        getRuntimeManager((RuntimeManagerRoot*)configSet).RenameObject(value, value2, value3);
+        string groupText = toManagedString(settingGroup);
+        string oldText = toManagedString(oldName);
+        string newText = toManagedString(newName);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).RenameObject(groupText, oldText, newText);
     }
 
     internal static void managedRenameProperty(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* oldName, std.wstring* newName)
     {
-        string value = toManagedString(settingGroup);
-        string value2 = toManagedString(oldName);
-        string value3 = toManagedString(newName);
-        getRuntimeManager((RuntimeManagerRoot*)configSet).RenameProperty(value, value2, value3);
+        string groupText = toManagedString(settingGroup);
+        string oldText = toManagedString(oldName);
+        string newText = toManagedString(newName);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).RenameProperty(groupText, oldText, newText);
     }
 
     internal static void managedDeleteObject(FoX.ConfigurationSetManaged* configSet, std.wstring* settingGroup, std.wstring* objectName, int index)
     {
-        string groupName = toManagedString(settingGroup);
-        string objectName2 = toManagedString(objectName);
-        getRuntimeManager((RuntimeManagerRoot*)configSet).DeleteObject(groupName, objectName2, index);
+        string groupText = toManagedString(settingGroup);
+        string objectText = toManagedString(objectName);
+        getRuntimeManager((RuntimeManagerRoot*)configSet).DeleteObject(groupText, objectText, index);
     }
 
     [System.Security.SecuritySafeCritical]
@@ -1140,8 +1140,8 @@ internal unsafe partial class Module1
     [System.Runtime.CompilerServices.SpecialName]
     internal static RuntimeManagerRoot* allocRuntimeManagerHandle(RuntimeManagerRoot* root, RuntimeManagerRoot* other)
     {
-        GCHandle gCHandle = (GCHandle)(IntPtr)(*(int*)other);
-        *(int*)root = (int)(IntPtr)GCHandle.Alloc(gCHandle.Target);
+        GCHandle otherHandle = (GCHandle)(IntPtr)(*(int*)other);
+        *(int*)root = (int)(IntPtr)GCHandle.Alloc(otherHandle.Target);
         return root;
     }
 
@@ -1357,9 +1357,9 @@ internal unsafe partial class Module1
             int num = *((int*)buffer + 14);
             *((int*)buffer + 14) = *((int*)_Right + 14);
             *((int*)_Right + 14) = num;
-            int num2 = *((int*)buffer + 15);
+            int bufferState = *((int*)buffer + 15);
             *((int*)buffer + 15) = *((int*)_Right + 15);
-            *((int*)_Right + 15) = num2;
+            *((int*)_Right + 15) = bufferState;
         }
     }
 
@@ -1461,60 +1461,60 @@ internal unsafe partial class Module1
         mFoX.DatabaseBase* result = null;
         if (connectionType == mFoX.eConnectionType.eSQL)
         {
-            mFoX.DatabaseSQL* ptr = (mFoX.DatabaseSQL*)@new(40u);
-            bool flag = false;
-            mFoX.DatabaseSQL* ptr2;
+            mFoX.DatabaseSQL* sqlBlock = (mFoX.DatabaseSQL*)@new(40u);
+            bool sqlConstructed = false;
+            mFoX.DatabaseSQL* sqlDatabase;
             try
             {
-                ptr2 = (ptr != null) ? constructSqlDatabase(ptr) : null;
-                flag = true;
+                sqlDatabase = (sqlBlock != null) ? constructSqlDatabase(sqlBlock) : null;
+                sqlConstructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!sqlConstructed)
                 {
-                    delete(ptr, 40u);
+                    delete(sqlBlock, 40u);
                 }
             }
-            result = (mFoX.DatabaseBase*)ptr2;
+            result = (mFoX.DatabaseBase*)sqlDatabase;
         }
         else if (connectionType == mFoX.eConnectionType.eODBC)
         {
-            mFoX.DatabaseODBC* ptr3 = (mFoX.DatabaseODBC*)@new(40u);
-            bool flag2 = false;
-            mFoX.DatabaseODBC* ptr4;
+            mFoX.DatabaseODBC* odbcBlock = (mFoX.DatabaseODBC*)@new(40u);
+            bool odbcConstructed = false;
+            mFoX.DatabaseODBC* odbcDatabase;
             try
             {
-                ptr4 = (ptr3 != null) ? constructOdbcDatabase(ptr3) : null;
-                flag2 = true;
+                odbcDatabase = (odbcBlock != null) ? constructOdbcDatabase(odbcBlock) : null;
+                odbcConstructed = true;
             }
             finally
             {
-                if (!flag2)
+                if (!odbcConstructed)
                 {
-                    delete(ptr3, 40u);
+                    delete(odbcBlock, 40u);
                 }
             }
-            result = (mFoX.DatabaseBase*)ptr4;
+            result = (mFoX.DatabaseBase*)odbcDatabase;
         }
         else if (connectionType == mFoX.eConnectionType.eORA)
         {
-            mFoX.DatabaseORA* ptr5 = (mFoX.DatabaseORA*)@new(40u);
-            bool flag3 = false;
-            mFoX.DatabaseORA* ptr6;
+            mFoX.DatabaseORA* oracleBlock = (mFoX.DatabaseORA*)@new(40u);
+            bool oracleConstructed = false;
+            mFoX.DatabaseORA* oracleDatabase;
             try
             {
-                ptr6 = (ptr5 != null) ? constructOracleDatabase(ptr5) : null;
-                flag3 = true;
+                oracleDatabase = (oracleBlock != null) ? constructOracleDatabase(oracleBlock) : null;
+                oracleConstructed = true;
             }
             finally
             {
-                if (!flag3)
+                if (!oracleConstructed)
                 {
-                    delete(ptr5, 40u);
+                    delete(oracleBlock, 40u);
                 }
             }
-            result = (mFoX.DatabaseBase*)ptr6;
+            result = (mFoX.DatabaseBase*)oracleDatabase;
         }
         if (result != null)
         {
@@ -1554,9 +1554,9 @@ internal unsafe partial class Module1
             data = *(char**)password;
         }
         string s = new string(data);
-        DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
+        DESCryptoServiceProvider des = new DESCryptoServiceProvider();
         MemoryStream memoryStream = new MemoryStream();
-        CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateEncryptor(Encoding.ASCII.GetBytes("CHANGEME"), Encoding.ASCII.GetBytes("CHANGEME")), CryptoStreamMode.Write);
+        CryptoStream cryptoStream = new CryptoStream(memoryStream, des.CreateEncryptor(Encoding.ASCII.GetBytes("CHANGEME"), Encoding.ASCII.GetBytes("CHANGEME")), CryptoStreamMode.Write);
         StreamWriter streamWriter = new StreamWriter(cryptoStream);
         streamWriter.Write(s);
         streamWriter.Flush();
@@ -1566,7 +1566,7 @@ internal unsafe partial class Module1
         streamWriter.Close();
         cryptoStream.Close();
         memoryStream.Close();
-        dESCryptoServiceProvider.Clear();
+        des.Clear();
     }
 
     internal static void decryptPassword(std.wstring* password)
@@ -1577,15 +1577,15 @@ internal unsafe partial class Module1
             data = *(char**)password;
         }
         string text = new string(data);
-        DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
+        DESCryptoServiceProvider des = new DESCryptoServiceProvider();
         MemoryStream memoryStream = new MemoryStream(Convert.FromBase64String(text));
-        CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateDecryptor(Encoding.ASCII.GetBytes("CHANGEME"), Encoding.ASCII.GetBytes("CHANGEME")), CryptoStreamMode.Read);
+        CryptoStream cryptoStream = new CryptoStream(memoryStream, des.CreateDecryptor(Encoding.ASCII.GetBytes("CHANGEME"), Encoding.ASCII.GetBytes("CHANGEME")), CryptoStreamMode.Read);
         StreamReader streamReader = new StreamReader(cryptoStream);
         toNativeString(streamReader.ReadToEnd(), password);
         streamReader.Close();
         cryptoStream.Close();
         memoryStream.Close();
-        dESCryptoServiceProvider.Clear();
+        des.Clear();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -1836,28 +1836,28 @@ internal unsafe partial class Module1
             while (*(short*)ptr != 0);
         }
         int num = (int)((long)((byte*)ptr - (byte*)_Ptr) >> 1);
-        char* ptr2 = (char*)_Left;
+        char* leftData = (char*)_Left;
         if (8L <= *((uint*)_Left + 5))
         {
-            ptr2 = *(char**)_Left;
+            leftData = *(char**)_Left;
         }
-        uint num2 = *((uint*)_Left + 4);
-        return num2 == num && compareChars(ptr2, _Ptr, num2) == 0;
+        uint leftSize = *((uint*)_Left + 4);
+        return leftSize == num && compareChars(leftData, _Ptr, leftSize) == 0;
     }
 
     internal static int compareChars(char* _First1, char* _First2, uint _Count)
     {
         char* ptr = _First1;
-        char* ptr2 = _First2;
+        char* secondChar = _First2;
         int result = 0;
         while (_Count > 0)
         {
-            if (*(ushort*)ptr != *(ushort*)ptr2)
+            if (*(ushort*)ptr != *(ushort*)secondChar)
             {
-                return (*(ushort*)ptr < *(ushort*)ptr2) ? -1 : 1;
+                return (*(ushort*)ptr < *(ushort*)secondChar) ? -1 : 1;
             }
             ptr++;
-            ptr2++;
+            secondChar++;
             _Count--;
         }
         return result;
@@ -2091,10 +2091,10 @@ internal unsafe partial class Module1
         }
         else
         {
-            string text3 = tableName.Split('.')[0].Replace("\"", "");
-            string text4 = tableName.Split('.')[1].Replace("\"", "");
-            text = FILTER + " = '" + text4.Replace("'", "''") + "' ";
-            restrictionValues = new string[1] { text3 };
+            string schemaName = tableName.Split('.')[0].Replace("\"", "");
+            string bareTableName = tableName.Split('.')[1].Replace("\"", "");
+            text = FILTER + " = '" + bareTableName.Replace("'", "''") + "' ";
+            restrictionValues = new string[1] { schemaName };
             dataTable = getOracleConnection((OracleConnectionRoot*)database + 9).GetSchema(SCHEMA, restrictionValues);
         }
         dataTable.CaseSensitive = true;
@@ -2127,13 +2127,13 @@ internal unsafe partial class Module1
     internal static uint calculateColumnGrowth(std.column_vector* vector, uint newSize)
     {
         uint num = (uint)((int)(*((uint*)vector + 2) - *(uint*)vector) >> 2);
-        uint num2 = num >> 1;
-        if (num > 1073741823 - num2)
+        uint growth = num >> 1;
+        if (num > 1073741823 - growth)
         {
             return newSize;
         }
-        num2 += num;
-        return Math.Max(num2, newSize);
+        growth += num;
+        return Math.Max(growth, newSize);
     }
 
     internal static void moveColumnRange(std.column_vector* vector, mFoX.TableColumn** _First, mFoX.TableColumn** _Last, mFoX.TableColumn** _Dest)
@@ -2513,29 +2513,29 @@ internal unsafe partial class Module1
             {
                 void** begin = (void**)DecodePointer(*__ponexitbegin_e);
                 void** end = (void**)DecodePointer(*__ponexitend_e);
-                int num2 = (int)((byte*)end - (byte*)begin);
-                if (*__pexit_list_size - 1 < (uint)(num2 >> 2))
+                int usedBytes = (int)((byte*)end - (byte*)begin);
+                if (*__pexit_list_size - 1 < (uint)(usedBytes >> 2))
                 {
                     try
                     {
-                        uint num3 = *__pexit_list_size << 2;
-                        uint num4 = 2048u;
-                        if (num3 < 2048)
+                        uint listBytes = *__pexit_list_size << 2;
+                        uint extraBytes = 2048u;
+                        if (listBytes < 2048)
                         {
-                            num4 = num3;
+                            extraBytes = listBytes;
                         }
-                        IntPtr intPtr = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(num3 + num4)));
-                        end = (void**)((byte*)intPtr.ToPointer() + num2);
-                        begin = (void**)intPtr.ToPointer();
-                        uint num7 = *__pexit_list_size;
-                        uint addend = ((512 >= num7) ? num7 : 512u);
-                        *__pexit_list_size = num7 + addend;
+                        IntPtr grownList = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(listBytes + extraBytes)));
+                        end = (void**)((byte*)grownList.ToPointer() + usedBytes);
+                        begin = (void**)grownList.ToPointer();
+                        uint listSize = *__pexit_list_size;
+                        uint addend = ((512 >= listSize) ? listSize : 512u);
+                        *__pexit_list_size = listSize + addend;
                     }
                     catch (OutOfMemoryException)
                     {
-                        IntPtr intPtr2 = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size << 2) + 8));
-                        end = (void**)((byte*)intPtr2.ToPointer() + ((byte*)end - (byte*)begin));
-                        begin = (void**)intPtr2.ToPointer();
+                        IntPtr fallbackList = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size << 2) + 8));
+                        end = (void**)((byte*)fallbackList.ToPointer() + ((byte*)end - (byte*)begin));
+                        begin = (void**)fallbackList.ToPointer();
                         *__pexit_list_size = *__pexit_list_size + 4;
                     }
                 }
@@ -2564,8 +2564,8 @@ internal unsafe partial class Module1
         int result = 0;
         if (initializeLock() == num)
         {
-            IntPtr intPtr = Marshal.AllocHGlobal(128);
-            __onexitbegin_m = (void**)EncodePointer((void*)intPtr);
+            IntPtr exitList = Marshal.AllocHGlobal(128);
+            __onexitbegin_m = (void**)EncodePointer((void*)exitList);
             __onexitend_m = __onexitbegin_m;
             __exit_list_size = 32u;
             result = 1;
@@ -2580,8 +2580,8 @@ internal unsafe partial class Module1
         bool num = true;
         if (initializeLock() == num)
         {
-            IntPtr intPtr = Marshal.AllocHGlobal(128);
-            __onexitbegin_app_domain = (void**)EncodePointer((void*)intPtr);
+            IntPtr exitList = Marshal.AllocHGlobal(128);
+            __onexitbegin_app_domain = (void**)EncodePointer((void*)exitList);
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32u;
         }
