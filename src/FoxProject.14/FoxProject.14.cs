@@ -1320,8 +1320,7 @@ internal unsafe partial class Module1
 
     internal static int convertOpenMode(int mode)
     {
-        int num = 0;
-        num = (((mode & 1) != 0) ? num : 4);
+        int num = ((mode & 1) != 0) ? 0 : 4;
         if ((mode & 2) == 0)
         {
             num |= 2;
@@ -1693,7 +1692,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool isTableOpen(mFoX.DatabaseTableBase* table)
     {
-        return (*((int*)table + 10) != 0 || isDatabaseOpen(*(mFoX.DatabaseBase**)((byte*)table + 4))) ? true : false;
+        return *((int*)table + 10) != 0 || isDatabaseOpen(*(mFoX.DatabaseBase**)((byte*)table + 4));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1810,7 +1809,7 @@ internal unsafe partial class Module1
         return type switch
         {
             FoX.SQLTableField.eSQLFieldType.eSQLString => value, 
-            FoX.SQLTableField.eSQLFieldType.eSQLBoolean => (!value.Equals("0")) ? ((!value.Equals("1")) ? ((!value.Equals("-1")) ? Convert.ToBoolean(value) : true) : true) : false, 
+            FoX.SQLTableField.eSQLFieldType.eSQLBoolean => !value.Equals("0") && (value.Equals("1") || value.Equals("-1") || Convert.ToBoolean(value)), 
             FoX.SQLTableField.eSQLFieldType.eSQLByte => Convert.ToByte(value), 
             FoX.SQLTableField.eSQLFieldType.eSQLInt => Convert.ToInt32(value), 
             FoX.SQLTableField.eSQLFieldType.eSQLShort => Convert.ToInt16(value), 
@@ -1867,10 +1866,10 @@ internal unsafe partial class Module1
     {
         try
         {
-            mFoX.DatabaseODBC* ptr = (mFoX.DatabaseODBC*)((byte*)database + 36);
-            if (getOdbcConnection((OdbcConnectionRoot*)ptr).State == ConnectionState.Open)
+            OdbcConnectionRoot* connection = (OdbcConnectionRoot*)((byte*)database + 36);
+            if (getOdbcConnection(connection).State == ConnectionState.Open)
             {
-                getOdbcConnection((OdbcConnectionRoot*)ptr).Close();
+                getOdbcConnection(connection).Close();
             }
         }
         catch (Exception ex)
@@ -1908,20 +1907,20 @@ internal unsafe partial class Module1
 
     internal static mFoX.eSQLFamily getOdbcSqlFamily(mFoX.DatabaseODBC* database)
     {
-        mFoX.DatabaseODBC* ptr = (mFoX.DatabaseODBC*)((byte*)database + 36);
-        if (getOdbcConnection((OdbcConnectionRoot*)ptr).Driver.ToUpper().Contains("ORA"))
+        OdbcConnectionRoot* connection = (OdbcConnectionRoot*)((byte*)database + 36);
+        if (getOdbcConnection(connection).Driver.ToUpper().Contains("ORA"))
         {
             return mFoX.eSQLFamily.ORACLE;
         }
-        if (getOdbcConnection((OdbcConnectionRoot*)ptr).Driver.ToUpper().Contains("ORCL"))
+        if (getOdbcConnection(connection).Driver.ToUpper().Contains("ORCL"))
         {
             return mFoX.eSQLFamily.ORACLE;
         }
-        if (getOdbcConnection((OdbcConnectionRoot*)ptr).Driver.ToUpper().Contains("MY"))
+        if (getOdbcConnection(connection).Driver.ToUpper().Contains("MY"))
         {
             return mFoX.eSQLFamily.MYSQL;
         }
-        if (getOdbcConnection((OdbcConnectionRoot*)ptr).Driver.ToUpper().Contains("PSQL"))
+        if (getOdbcConnection(connection).Driver.ToUpper().Contains("PSQL"))
         {
             return mFoX.eSQLFamily.MYSQL;
         }
@@ -1995,10 +1994,10 @@ internal unsafe partial class Module1
     {
         try
         {
-            mFoX.DatabaseSQL* ptr = (mFoX.DatabaseSQL*)((byte*)database + 36);
-            if (getSqlConnection((SqlConnectionRoot*)ptr).State == ConnectionState.Open)
+            SqlConnectionRoot* connection = (SqlConnectionRoot*)((byte*)database + 36);
+            if (getSqlConnection(connection).State == ConnectionState.Open)
             {
-                getSqlConnection((SqlConnectionRoot*)ptr).Close();
+                getSqlConnection(connection).Close();
             }
         }
         catch (Exception ex)
@@ -2050,10 +2049,10 @@ internal unsafe partial class Module1
     {
         try
         {
-            mFoX.DatabaseORA* ptr = (mFoX.DatabaseORA*)((byte*)database + 36);
-            if (getOracleConnection((OracleConnectionRoot*)ptr).State == ConnectionState.Open)
+            OracleConnectionRoot* connection = (OracleConnectionRoot*)((byte*)database + 36);
+            if (getOracleConnection(connection).State == ConnectionState.Open)
             {
-                getOracleConnection((OracleConnectionRoot*)ptr).Close();
+                getOracleConnection(connection).Close();
             }
         }
         catch (Exception ex)
@@ -2099,7 +2098,7 @@ internal unsafe partial class Module1
         }
         dataTable.CaseSensitive = true;
         DataRow[] array = dataTable.Select(text);
-        return (array.Length != 1) ? false : true;
+        return array.Length == 1;
     }
 
     internal static string getOracleParameterName(mFoX.DatabaseORA* database, string id)
@@ -2332,10 +2331,6 @@ internal unsafe partial class Module1
         {
             throwNestedModuleLoadException(innerException, ex);
         }
-        catch
-        {
-            throwNestedModuleLoadException(innerException, null);
-        }
     }
 
     [System.Security.SecurityCritical]
@@ -2379,14 +2374,6 @@ internal unsafe partial class Module1
                 cleanupAfterFailure(support, ex);
             }
             throwModuleLoadException(getHandleString((StringRoot*)support), ex);
-        }
-        catch
-        {
-            if (flag)
-            {
-                cleanupAfterFailure(support, null);
-            }
-            throwModuleLoadException(getHandleString((StringRoot*)support), (Exception)null);
         }
     }
 
@@ -2501,13 +2488,12 @@ internal unsafe partial class Module1
     [System.Security.SecurityCritical]
     internal static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, void*** __ponexitend_e, void*** __ponexitbegin_e)
     {
-        bool num = true;
         delegate*<void> registered = null;
         if (func == null)
         {
             return -1;
         }
-        if (tryEnterLock() == num)
+        if (tryEnterLock())
         {
             try
             {
@@ -2560,9 +2546,8 @@ internal unsafe partial class Module1
     [System.Security.SecurityCritical]
     internal static int _initatexit_m()
     {
-        bool num = true;
         int result = 0;
-        if (initializeLock() == num)
+        if (initializeLock())
         {
             IntPtr exitList = Marshal.AllocHGlobal(128);
             __onexitbegin_m = (void**)EncodePointer((void*)exitList);
@@ -2577,8 +2562,7 @@ internal unsafe partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static int _initatexit_app_domain()
     {
-        bool num = true;
-        if (initializeLock() == num)
+        if (initializeLock())
         {
             IntPtr exitList = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (void**)EncodePointer((void*)exitList);
